@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no behaviour of its own.
+/// </summary>
+public class ClickToNextScene : MonoBehaviour
+{
+	
+	
+}

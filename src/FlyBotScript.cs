@@ -1,0 +1,4 @@
+public class FlyBotScript : BotScript {
+    public FlyBotScript() {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members of its own beyond Script.
+/// </summary>
+public class IceBlock : Script {
+
+
+}

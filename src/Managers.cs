@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton with no members of its own.
+/// </summary>
+public class Managers : SingletonScript<Managers> 
+{
+
+	
+	
+}
