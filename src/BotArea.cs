@@ -16,6 +16,14 @@ public partial class BotArea : Script {
     public float height = 5f;
     public BotArea() {
     }
+    // The bot's body takes this area's gravity and mass; trans is the area, whose space bounds it.
+    public virtual void Start() {
+        rb = bot.rigidbody;
+        rb.useGravity = useGravity;
+        rb.mass = mass;
+        trans = base.transform;
+        botScript = Script.GetComponentFrom<BotScript>(bot);
+    }
     protected virtual float speed {
         get {
             return _speed;

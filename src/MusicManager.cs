@@ -324,11 +324,11 @@ public class MusicManager : SingletonScript<MusicManager>
 	}
 
 	public void PlayNextSong () {
-		SingletonScript<MainMenu>.i.mp3Delegate.PlayNextSong();
+		((Mp3PlayerDelegate)SingletonScript<MainMenu>.i.mp3Delegate).PlayNextSong();
 	}
 
 	public void UpdateTrackListing () {
-		SingletonScript<MainMenu>.i.mp3Delegate.UpdateTrackListing();
+		((Mp3PlayerDelegate)SingletonScript<MainMenu>.i.mp3Delegate).UpdateTrackListing();
 	}
 
 	public void PlaySongFromCollectableForThisLevel () {

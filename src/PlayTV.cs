@@ -80,7 +80,7 @@ public class PlayTV : Script
 				Messager.instance.Deactivate();
 				
 				if(triggerAfterTV != null)
-					ToggleableScript.ToggleOn(triggerAfterTV);
+					ToggleableScript.ToggleOn(triggerAfterTV, 0, false);
 			}
 		}
 	}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: AddComponentMenu, an editor-only class attribute.
+using System;
+
+namespace UnityEngine {
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute {
+		internal string menu;
+
+		public AddComponentMenu(string menuName) {
+			menu = menuName;
+		}
+	}
+}

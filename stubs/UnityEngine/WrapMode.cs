@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: WrapMode, how an animation state treats time past its end.
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Loop = 2,
+		ClampForever = 8
+	}
+}
