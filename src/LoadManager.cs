@@ -27,6 +27,25 @@ public class LoadManager : SingletonScript<LoadManager>
 		if (!Application.isEditor) {
 			debug = false;
 		}
+		enabled = false;
+	}
+
+	void Update() {
+		timer += Time.deltaTime;
+		// The same progress DoWindow shows; at 1 the level loads, once, and the window goes away.
+		float progress = debug ? timer / 3 : Application.GetStreamProgressForLevel(levelToLoad);
+		if (progress >= 1 && !loaded) {
+			loaded = true;
+			enabled = false;
+			timer = 0;
+			Application.LoadLevel(levelToLoad);
+		}
+	}
+
+	void OnGUI() {
+		GUI.skin = skin;
+		windowRect = new Rect((Screen.width - 300) / 2, (Screen.height - 150) / 2, 300, 150);
+		GUI.Window(id, windowRect, DoWindow, "");
 	}
 
 	/// <summary>
