@@ -4,6 +4,7 @@ namespace UnityEngine
 	public enum EventType
 	{
 		MouseUp = 1,
-		Repaint = 7
+		Repaint = 7,
+		Layout = 8
 	}
 }

@@ -266,8 +266,13 @@ namespace UnityEngine {
 			Hook(() => AudioSource.Advance(step));
 			CallAll(LateUpdateOf);
 
+			// As in Unity, a Layout pass comes before each event's pass (so OnGUI runs an even number of times).
 			string click = clicks.Count > 0 ? clicks.Dequeue() : null;
-			if (click != null) GuiPass(EventType.MouseUp, click);
+			if (click != null) {
+				GuiPass(EventType.Layout, null);
+				GuiPass(EventType.MouseUp, click);
+			}
+			GuiPass(EventType.Layout, null);
 			GuiPass(EventType.Repaint, null);
 
 			RunDestroys();
