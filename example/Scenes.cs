@@ -191,6 +191,8 @@ public static class Scenes {
 		shadow.AddComponent<MeshRenderer>();
 		player.AddComponent<global::Player>();
 		PlayerController controller = Art(player.AddComponent<PlayerController>());
+		// Gravity is taken off each physics step whole, so it must be small enough for a jump to beat.
+		controller.gravityAccel = 1;
 		controller.footstepLoop = footsteps;
 		controller.shadowTransform = shadow.transform;
 		controller.shadowIntersectLayers = 1 << LayerMask.NameToLayer("Default");
