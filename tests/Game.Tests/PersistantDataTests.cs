@@ -23,4 +23,36 @@ public class PersistantDataTests
 		Assert.Equal(12, d.totalOrbs);
 		Assert.Null(PersistantData.GetForLevel("Ferb_W1_L1"));
 	}
+
+	[Fact]
+	public void TheMusicFlagOnlyRisesAndAloneDoesNotMarkTheLevelPlayed()
+	{
+		PersistantData.SetJustMusicForLevel("Tutorial", false);
+		Assert.False(PersistantData.MusicForLevel("Tutorial"));
+		PersistantData.SetJustMusicForLevel("Tutorial", true);
+		Assert.True(PersistantData.MusicForLevel("Tutorial"));
+		Assert.Null(PersistantData.GetForLevel("Tutorial"));
+
+		PersistantData.SetForLevel("Tutorial", false, 80f, 90f, 60f, 3, 10, 500);
+		Assert.False(PersistantData.GetForLevel("Tutorial").gotMusic);
+		PersistantData.SetForLevel("Tutorial", true, 80f, 90f, 60f, 3, 10, 500);
+		PersistantData.SetForLevel("Tutorial", false, 80f, 90f, 60f, 3, 10, 500);
+		PersistantData.SetJustMusicForLevel("Tutorial", false);
+		Assert.True(PersistantData.GetForLevel("Tutorial").gotMusic);
+	}
+
+	[Theory]
+	[InlineData(61f, 10, 10, true, "Gold", "Gold", true)]
+	[InlineData(61.5f, 0, 0, true, "Silver", "Gold", false)]
+	[InlineData(91f, 8, 10, true, "Silver", "Silver", false)]
+	[InlineData(91.5f, 7, 10, true, "None", "None", false)]
+	[InlineData(30f, 10, 10, false, "Gold", "Gold", false)]
+	public void TrophiesFollowTheSavedTimeOrbsAndMusic(float time, int orbs, int total, bool music, string timeTrophy, string orbTrophy, bool all)
+	{
+		PersistantData.SetForLevel("Ferb_W1_L1", music, time, 90f, 60f, orbs, total, 0);
+		var d = PersistantData.GetForLevel("Ferb_W1_L1");
+		Assert.Equal(timeTrophy, d.timeTrophy.ToString());
+		Assert.Equal(orbTrophy, d.orbTrophy.ToString());
+		Assert.Equal(all, d.allTrophies);
+	}
 }

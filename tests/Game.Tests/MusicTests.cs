@@ -1,0 +1,137 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MusicTests
+{
+	public MusicTests()
+	{
+		Host.Reset();
+		Host.quiet = true;
+		Mp3PlayerDelegate.autoMode = true;
+		Scenes.RegisterAll();
+	}
+
+	static AudioSource Source(string clip)
+	{
+		return MusicManager.i.GetComponents<AudioSource>().Single(a => a.clip != null && a.clip.name == clip);
+	}
+
+	static void Click(string label)
+	{
+		Host.Click(label);
+		Host.Frames(2);
+	}
+
+	static string Picked()
+	{
+		return Host.log.Last(line => line.StartsWith("Selected song to start playing is index: "));
+	}
+
+	[Fact]
+	public void ThePlayerListsSongsOfLevelsWhereTheyWereFoundAndStreamsTheChosenOne()
+	{
+		PersistantData.SetJustMusicForLevel("Tutorial", true);
+		PersistantData.SetJustMusicForLevel("Ferb_W1_L2", true);
+		Host.LoadFirstScene("Main Menu");
+		Host.Frames(2);
+		Click("music");
+		Assert.Equal(new[] { "songFerb00", "songFerb02" }, Host.Controls.Where(c => c.kind == "SelectionGrid").Select(c => c.text));
+
+		Click("songFerb02");
+		Assert.True(Host.Shows("[LOADING]"));
+		Host.Seconds(0.4f);
+		AudioSource song = Source("file:///music/ferb02");
+		Assert.True(song.isPlaying);
+		Assert.Contains(Host.Controls, c => c.texture == "isPlaying");
+		Assert.False(Mp3PlayerDelegate.autoMode);
+
+		Click("play");
+		Assert.False(song.isPlaying);
+		Click("play");
+		Assert.True(song.isPlaying);
+
+		Click("next");
+		Assert.EndsWith("0", Picked());
+		Click("previous");
+		Assert.EndsWith("1", Picked());
+
+		int picks = Host.log.Count(line => line.StartsWith("Selected song"));
+		Click("repeat");
+		Click("next");
+		Assert.Contains("    doing a repeat one.", Host.log);
+		Assert.EndsWith("1", Picked());
+		Click("repeat");
+		Click("shuffle");
+		Click("next");
+		Assert.Contains("    doing a shuffle.", Host.log);
+		Assert.Equal(picks + 2, Host.log.Count(line => line.StartsWith("Selected song")));
+		Click("close");
+		Assert.False(Host.Shows("Bonus Music Player"));
+	}
+
+	[Fact]
+	public void AChosenSongEndingPlaysTheNextAndWithNoSongsNextReturnsToTheDefault()
+	{
+		PersistantData.SetJustMusicForLevel("Tutorial", true);
+		PersistantData.SetJustMusicForLevel("Perry_W1_L1", true);
+		Host.LoadFirstScene("Main Menu");
+		Host.Frames(2);
+		Click("music");
+		Click("songPerry01");
+		Host.Seconds(120);
+		Assert.True(Source("file:///music/ferb00").isPlaying);
+
+		PlayerPrefs.DeleteAll();
+		MusicManager.i.UpdateTrackListing();
+		Click("next");
+		Assert.True(Source("menuSong").isPlaying);
+	}
+
+	[Fact]
+	public void TheLevelSongPlaysAndANewSongCrossFadesAndDuckingLowersBoth()
+	{
+		Host.LoadFirstScene("Tutorial");
+		Scenes.Frames(2);
+		AudioSource level = Source("defaultSong");
+		Assert.True(level.isPlaying);
+		Assert.True(level.loop);
+		Host.Seconds(2);
+		Assert.Equal(0.5f, level.volume, 3);
+
+		MusicManager.i.Play(new AudioClip("boss", 60));
+		AudioSource boss = Source("boss");
+		Host.Seconds(0.75f);
+		Assert.Equal(0.25f, boss.volume, 2);
+		Assert.Equal(0.25f, level.volume, 2);
+		Host.Seconds(0.75f);
+		Assert.Equal(0.5f, boss.volume, 3);
+		Assert.Equal(0f, level.volume, 3);
+		float at = boss.time;
+		MusicManager.i.Play(boss.clip);
+		Host.Frame();
+		Assert.True(boss.time > at);
+
+		MusicManager.i.DuckFor(2);
+		Host.Seconds(0.2f);
+		Assert.Equal(0.2625f, boss.maxVolume, 2);
+		Host.Seconds(1);
+		Assert.Equal(0.025f, boss.maxVolume, 3);
+		Assert.Equal(0.025f, level.maxVolume, 3);
+		Host.Seconds(1);
+		Assert.Equal(0.5f, boss.maxVolume, 3);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ALevelWithNoSongOfItsOwnPlaysThePreloadedMusicUnlessMutedInTheEditor(bool mutedEditor)
+	{
+		Host.isEditor = mutedEditor;
+		Host.LoadFirstScene("Tutorial");
+		Scenes.gameManager.GetComponent<GameManager>().defaultSong = null;
+		Scenes.managers.GetComponent<MusicManager>().muteInEditor = true;
+		Scenes.Frames(2);
+		Assert.Equal(!mutedEditor, MusicManager.i.GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip.name == "preLoadedMusic" && !a.loop));
+	}
+}
