@@ -1,13 +1,9 @@
 // Stand-in for the Unity engine: AudioSource, which plays a clip by advancing its time (no sound is made).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
-		// Clips played through PlayClipAtPoint, in order, so that the host may show them.
-		internal static List<AudioClip> oneShots = new List<AudioClip>();
-
 		bool m_Playing;
 		bool m_Paused;
 
@@ -59,10 +55,17 @@ namespace UnityEngine
 			m_Paused = true;
 		}
 
+		// As Unity: a "One shot audio" object at the point plays the clip and goes when it ends.
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
-			if (clip != null)
-				oneShots.Add(clip);
+			if (clip == null)
+				return;
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			var source = go.AddComponent<AudioSource>();
+			source.clip = clip;
+			source.Play();
+			Object.Destroy(go, clip.length);
 		}
 
 		// One frame of unscaled time: each playing source moves on, stopping at the end of its clip unless it loops.

@@ -114,6 +114,7 @@ namespace UnityEngine {
 			Application.levelName = "";
 			AudioListener.pause = false;
 			AudioListener.volume = 1f;
+			Random.Seed(0);
 		}
 
 		public static void RegisterScene(string name, Action build) {
