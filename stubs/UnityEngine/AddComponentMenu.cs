@@ -4,10 +4,7 @@ using System;
 namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute {
-		internal string menu;
-
 		public AddComponentMenu(string menuName) {
-			menu = menuName;
 		}
 	}
 }

@@ -80,9 +80,7 @@ namespace UnityEngine
 				state = m_States[0];
 			if (state == null)
 				return false;
-			StopOthersInLayer(state);
-			state.enabled = true;
-			state.weight = 1f;
+			PlayAlone(state);
 			return true;
 		}
 
@@ -91,15 +89,12 @@ namespace UnityEngine
 			CrossFade(animation, 0.3f);
 		}
 
-		// Plays the state at full weight and stops the other states of its layer (no fade is simulated).
+		// No fade is simulated.
 		public void CrossFade(string animation, float fadeLength)
 		{
 			AnimationState state = this[animation];
-			if (state == null)
-				return;
-			StopOthersInLayer(state);
-			state.enabled = true;
-			state.weight = 1f;
+			if (state != null)
+				PlayAlone(state);
 		}
 
 		// Plays the state at that weight, leaving the others alone (no fade is simulated).
@@ -134,13 +129,16 @@ namespace UnityEngine
 			return new List<AnimationState>(m_States).GetEnumerator();
 		}
 
-		void StopOthersInLayer(AnimationState state)
+		// Plays the state at full weight and stops the other states of its layer.
+		void PlayAlone(AnimationState state)
 		{
 			foreach (AnimationState s in m_States)
 			{
 				if (s != state && s.layer == state.layer && (s.enabled || s.weight > 0f))
 					s.StopState();
 			}
+			state.enabled = true;
+			state.weight = 1f;
 		}
 
 		// dt is the frame's scaled deltaTime: the playing states of every enabled Animation move on.

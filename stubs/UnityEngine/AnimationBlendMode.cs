@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public enum AnimationBlendMode
 	{
-		Blend = 0,
 		Additive = 1
 	}
 }

@@ -3,18 +3,13 @@ namespace UnityEngine
 {
 	public class AnimationClip : Object
 	{
-		float m_Length;
-
 		// Host side (Unity builds clips from assets).
 		public AnimationClip(string name, float length)
 		{
 			this.name = name;
-			m_Length = length;
+			this.length = length;
 		}
 
-		public float length
-		{
-			get { return m_Length; }
-		}
+		public float length { get; }
 	}
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
 			weight = 0f;
 		}
 
-		// Moves a playing state on by dt seconds: Once stops at its end, ClampForever goes on playing, Loop and Default wrap.
+		// Moves a playing state on by dt seconds: Once stops at its end, ClampForever goes on playing, Loop (or no mode set) wraps.
 		internal void Advance(float dt)
 		{
 			if (!enabled)

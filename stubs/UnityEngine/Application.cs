@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: Application, level loading through the host's registered scenes, and host flags.
 namespace UnityEngine {
 	public static class Application {
-		internal static string levelName = "";
-
 		public static string absoluteURL {
 			get { return Host.absoluteURL; }
 		}
@@ -11,9 +9,7 @@ namespace UnityEngine {
 			get { return Host.isEditor; }
 		}
 
-		public static string loadedLevelName {
-			get { return levelName; }
-		}
+		public static string loadedLevelName { get; internal set; } = "";
 
 		// A registered scene whose stream progress is 1.
 		public static bool CanStreamedLevelBeLoaded(string levelName) {

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		float m_Length;
-
 		// Unscaled time (Time.realtimeSinceStartup) at which a streamed clip is loaded; negative when not streamed.
 		float m_ReadyAt = -1f;
 
@@ -12,7 +10,7 @@ namespace UnityEngine
 		public AudioClip(string name, float length)
 		{
 			this.name = name;
-			m_Length = length;
+			this.length = length;
 		}
 
 		// A clip streamed by WWW: ready after 0.3 s of frames.
@@ -21,10 +19,7 @@ namespace UnityEngine
 			m_ReadyAt = Time.realtimeSinceStartup + loadSeconds;
 		}
 
-		public float length
-		{
-			get { return m_Length; }
-		}
+		public float length { get; }
 
 		public bool isReadyToPlay
 		{

@@ -3,24 +3,19 @@ namespace UnityEngine
 {
 	public class Collision
 	{
-		ContactPoint[] m_Contacts;
-
 		// Host side (Unity's physics engine makes these); gameObject is the collider's.
 		public Collision(Collider collider, Vector3 relativeVelocity, ContactPoint[] contacts)
 		{
 			this.collider = collider;
 			this.relativeVelocity = relativeVelocity;
-			m_Contacts = contacts ?? new ContactPoint[0];
+			this.contacts = contacts ?? new ContactPoint[0];
 		}
 
 		public Collider collider { get; }
 
 		public Vector3 relativeVelocity { get; }
 
-		public ContactPoint[] contacts
-		{
-			get { return m_Contacts; }
-		}
+		public ContactPoint[] contacts { get; }
 
 		public GameObject gameObject
 		{

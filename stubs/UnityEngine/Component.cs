@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Component, a part of a GameObject (lookups, messages, Unity 3 shortcuts).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Component : Object {
@@ -15,7 +14,7 @@ namespace UnityEngine {
 		}
 
 		public string tag {
-			get { return go.tagValue; }
+			get { return go.tag; }
 		}
 
 		// A component's name is its GameObject's.
@@ -65,17 +64,11 @@ namespace UnityEngine {
 		}
 
 		public T[] GetComponents<T>() where T : Component {
-			var found = new List<T>();
-			foreach (Component c in go.components) {
-				if (c is T) found.Add((T)c);
-			}
-			return found.ToArray();
+			return Array.ConvertAll(go.GetComponents(typeof(T)), c => (T)c);
 		}
 
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive) {
-			var found = new List<Component>();
-			go.CollectInChildren(t, includeInactive, found);
-			return found.ToArray();
+			return go.InChildren(t, includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component {
@@ -92,11 +85,11 @@ namespace UnityEngine {
 
 		// To this object and its descendants.
 		public void BroadcastMessage(string methodName, object parameter) {
-			Host.Broadcast(go, methodName, parameter, true, SendMessageOptions.RequireReceiver);
+			Host.Send(go, methodName, parameter, true, SendMessageOptions.RequireReceiver, true);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options) {
-			Host.Broadcast(go, methodName, null, false, options);
+			Host.Send(go, methodName, null, false, options, true);
 		}
 	}
 }

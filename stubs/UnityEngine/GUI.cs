@@ -9,13 +9,11 @@ namespace UnityEngine
 
 		static GUISkin s_Skin;
 		static List<Host.Control> s_Controls = new List<Host.Control>();
-		static int s_GroupDepth;
 
 		// The queued click of a MouseUp pass: the label, which match counts (from 1), the matches seen so far.
 		static string s_ClickLabel;
 		static int s_ClickIndex;
 		static int s_ClickSeen;
-		static bool s_ClickDone;
 
 		// The controls recorded by the last Repaint pass.
 		internal static List<Host.Control> lastControls = new List<Host.Control>();
@@ -44,12 +42,10 @@ namespace UnityEngine
 			matrix = Matrix4x4.identity;
 			color = Color.white;
 			s_Controls = new List<Host.Control>();
-			s_GroupDepth = 0;
 			s_ClickLabel = null;
 			s_ClickIndex = 1;
 			s_ClickSeen = 0;
-			s_ClickDone = false;
-			if (click != null && type == EventType.MouseUp)
+			if (click != null)
 			{
 				s_ClickLabel = click;
 				int hash = click.LastIndexOf('#');
@@ -64,10 +60,8 @@ namespace UnityEngine
 
 		internal static void EndPass()
 		{
-			if (Event.current != null && Event.current.type == EventType.Repaint)
+			if (Event.current.type == EventType.Repaint)
 				lastControls = s_Controls;
-			s_ClickLabel = null;
-			s_ClickDone = false;
 		}
 
 		static Host.Control Record(string kind, string text, string style, Texture image)
@@ -89,15 +83,9 @@ namespace UnityEngine
 		// True for the one clickable control that the queued click names, in the MouseUp pass only.
 		static bool Clicked(Host.Control c)
 		{
-			if (s_ClickLabel == null || s_ClickDone)
+			if (s_ClickLabel == null || (c.text != s_ClickLabel && c.style != s_ClickLabel && c.texture != s_ClickLabel))
 				return false;
-			if (c.text != s_ClickLabel && c.style != s_ClickLabel && c.texture != s_ClickLabel)
-				return false;
-			s_ClickSeen++;
-			if (s_ClickSeen != s_ClickIndex)
-				return false;
-			s_ClickDone = true;
-			return true;
+			return ++s_ClickSeen == s_ClickIndex;
 		}
 
 		public static void Label(Rect position, string text)
@@ -167,43 +155,34 @@ namespace UnityEngine
 		public static void BeginGroup(Rect position)
 		{
 			Record("Group", null, null, null);
-			s_GroupDepth++;
 		}
 
 		public static void BeginGroup(Rect position, Texture image)
 		{
 			Record("Group", null, null, image);
-			s_GroupDepth++;
 		}
 
 		public static void BeginGroup(Rect position, string text)
 		{
 			Record("Group", text, null, null);
-			s_GroupDepth++;
 		}
 
 		public static void BeginGroup(Rect position, string text, GUIStyle style)
 		{
 			Record("Group", text, StyleName(style), null);
-			s_GroupDepth++;
 		}
 
 		public static void EndGroup()
 		{
-			if (s_GroupDepth > 0)
-				s_GroupDepth--;
 		}
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
-			s_GroupDepth++;
 			return scrollPosition;
 		}
 
 		public static void EndScrollView()
 		{
-			if (s_GroupDepth > 0)
-				s_GroupDepth--;
 		}
 	}
 }

@@ -10,8 +10,6 @@ namespace UnityEngine {
 		internal bool activeSelf = true;
 		// Set on a root made by Host.Prefab: it and everything under it is out of the scene.
 		internal bool isPrefab;
-		internal string tagValue = "Untagged";
-		internal int layerValue;
 
 		public GameObject() : this("New Game Object") {
 		}
@@ -43,15 +41,9 @@ namespace UnityEngine {
 			foreach (Transform child in tr.children.ToArray()) child.go.SetActiveRecursively(state);
 		}
 
-		public string tag {
-			get { return tagValue; }
-			set { tagValue = value; }
-		}
+		public string tag { get; set; } = "Untagged";
 
-		public int layer {
-			get { return layerValue; }
-			set { layerValue = value; }
-		}
+		public int layer { get; set; }
 
 		public Rigidbody rigidbody {
 			get { return GetComponent<Rigidbody>(); }
@@ -93,11 +85,7 @@ namespace UnityEngine {
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component {
-			var found = new List<Component>();
-			CollectInChildren(typeof(T), false, found);
-			var result = new T[found.Count];
-			for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
-			return result;
+			return Array.ConvertAll(InChildren(typeof(T), false), c => (T)c);
 		}
 
 		public void SendMessage(string methodName) {
@@ -128,9 +116,15 @@ namespace UnityEngine {
 			return null;
 		}
 
-		// This object and its descendants, depth first; an inactive object's components are skipped unless
-		// includeInactive (its children still count: `active` is per object in Unity 3.5).
-		internal void CollectInChildren(Type type, bool includeInactive, List<Component> found) {
+		// This object's and its descendants' components of the type, depth first; an inactive object's are
+		// skipped unless includeInactive (its children still count: `active` is per object in Unity 3.5).
+		internal Component[] InChildren(Type type, bool includeInactive) {
+			var found = new List<Component>();
+			CollectInChildren(type, includeInactive, found);
+			return found.ToArray();
+		}
+
+		void CollectInChildren(Type type, bool includeInactive, List<Component> found) {
 			if (includeInactive || activeSelf) {
 				foreach (Component c in components) {
 					if (type.IsInstanceOfType(c)) found.Add(c);

@@ -55,7 +55,7 @@ namespace UnityEngine {
 		static List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
 		static List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 
-		internal static int frameCount;
+		static int frameCount;
 		static double fixedTimeOwed;
 		const double Epsilon = 1e-4;
 
@@ -96,7 +96,7 @@ namespace UnityEngine {
 			log.Clear();
 			Input.Clear();
 			mousePosition = Vector3.zero;
-			if (GUI.lastControls != null) GUI.lastControls.Clear();
+			GUI.lastControls.Clear();
 			step = 0.02f;
 			frameCount = 0;
 			fixedTimeOwed = 0;
@@ -106,12 +106,12 @@ namespace UnityEngine {
 			Time.frameDelta = 0;
 			Time.scale = 1f;
 			Time.inFixedStep = false;
-			Screen.w = 1024;
-			Screen.h = 768;
+			Screen.width = 1024;
+			Screen.height = 768;
 			Screen.fullScreen = false;
 			isEditor = false;
 			absoluteURL = "file:///music";
-			Application.levelName = "";
+			Application.loadedLevelName = "";
 			AudioListener.pause = false;
 			AudioListener.volume = 1f;
 			Random.Seed(0);
@@ -184,7 +184,7 @@ namespace UnityEngine {
 		}
 
 		public static List<Control> Controls {
-			get { return GUI.lastControls ?? new List<Control>(); }
+			get { return GUI.lastControls; }
 		}
 
 		public static bool Shows(string text) {
@@ -195,8 +195,8 @@ namespace UnityEngine {
 		}
 
 		public static void SetScreen(int w, int h) {
-			Screen.w = w;
-			Screen.h = h;
+			Screen.width = w;
+			Screen.height = h;
 		}
 
 		public static void SetStreamProgress(string scene, float p) {
@@ -253,19 +253,19 @@ namespace UnityEngine {
 				fixedTimeOwed -= Time.fixedStep;
 				Time.inFixedStep = true;
 				try {
-					CallAll(FixedUpdateOf);
+					CallAll(t => t.fixedUpdate);
 					Hook(() => Physics.Step(Time.fixedStep));
 				} finally {
 					Time.inFixedStep = false;
 				}
 			}
 
-			CallAll(UpdateOf);
+			CallAll(t => t.update);
 			RunInvokes();
 			RunCoroutines();
 			Hook(() => Animation.Advance(dt));
 			Hook(() => AudioSource.Advance(step));
-			CallAll(LateUpdateOf);
+			CallAll(t => t.lateUpdate);
 
 			// As in Unity, a Layout pass comes before each event's pass (so OnGUI runs an even number of times).
 			string click = clicks.Count > 0 ? clicks.Dequeue() : null;
@@ -293,7 +293,7 @@ namespace UnityEngine {
 		static void GuiPass(EventType type, string click) {
 			GUI.BeginPass(type, click);
 			try {
-				CallAll(OnGUIOf);
+				CallAll(t => t.onGUI);
 			} finally {
 				GUI.EndPass();
 			}
@@ -307,20 +307,13 @@ namespace UnityEngine {
 			}
 		}
 
-		static readonly Func<MessageTable, Message> FixedUpdateOf = t => t.fixedUpdate;
-		static readonly Func<MessageTable, Message> UpdateOf = t => t.update;
-		static readonly Func<MessageTable, Message> LateUpdateOf = t => t.lateUpdate;
-		static readonly Func<MessageTable, Message> OnGUIOf = t => t.onGUI;
-
 		// To every started, enabled script on an active scene object, in creation order; scripts made during
 		// the pass wait for the next frame.
 		static void CallAll(Func<MessageTable, Message> which) {
 			int n = scripts.Count;
 			for (int i = 0; i < n && i < scripts.Count; i++) {
 				MonoBehaviour mb = scripts[i];
-				if (!mb.live || !mb.started || mb.destroyed) continue;
-				Message m = which(mb.messages);
-				if (m != null) Call(mb, m, null);
+				if (mb.live && mb.started && !mb.destroyed) Call(mb, which(mb.messages), null);
 			}
 		}
 
@@ -337,7 +330,7 @@ namespace UnityEngine {
 						continue;
 					}
 					mb.started = true;
-					if (mb.messages.start != null) Call(mb, mb.messages.start, null);
+					Call(mb, mb.messages.start, null);
 				}
 			}
 			waiting.AddRange(pendingStart);
@@ -397,7 +390,7 @@ namespace UnityEngine {
 			}
 			mb.awoken = true;
 			pendingStart.Add(mb);
-			if (mb.messages.awake != null) Call(mb, mb.messages.awake, null);
+			Call(mb, mb.messages.awake, null);
 			UpdateLive(mb);
 		}
 
@@ -427,8 +420,7 @@ namespace UnityEngine {
 				&& !go.destroyed && go.InScene;
 			if (should == mb.live) return;
 			mb.live = should;
-			Message m = should ? mb.messages.onEnable : mb.messages.onDisable;
-			if (m != null) Call(mb, m, null);
+			Call(mb, should ? mb.messages.onEnable : mb.messages.onDisable, null);
 		}
 
 		internal static void SetActive(GameObject go, bool value) {
@@ -526,7 +518,7 @@ namespace UnityEngine {
 					delayedDestroys.RemoveAt(i--);
 				}
 			}
-			// Destroys asked for by OnDisable/OnDestroy on the way are done in the same pass.
+			// Destroys asked for by OnDisable on the way are done in the same pass.
 			for (int round = 0; round < 10 && destroyQueue.Count > 0; round++) {
 				Object[] list = destroyQueue.ToArray();
 				destroyQueue.Clear();
@@ -551,25 +543,11 @@ namespace UnityEngine {
 			o.destroyed = true;
 		}
 
-		// OnDisable for its live scripts, then its children, then OnDestroy for its awoken scripts; coroutines
-		// and Invokes of its scripts end with it.
+		// OnDisable for its live scripts, then its children; coroutines and Invokes of its scripts end with it.
 		static void DestroyGameObject(GameObject go) {
 			if (go.destroyed) return;
-			Component[] comps = go.components.ToArray();
-			foreach (Component c in comps) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if ((object)mb != null && mb.live) {
-					mb.live = false;
-					if (mb.messages.onDisable != null) Call(mb, mb.messages.onDisable, null);
-				}
-			}
+			foreach (Component c in go.components.ToArray()) Disable(c);
 			foreach (Transform child in go.tr.children.ToArray()) DestroyGameObject(child.go);
-			foreach (Component c in comps) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if ((object)mb != null && mb.awoken && !mb.destroyed && mb.messages.onDestroy != null) {
-					Call(mb, mb.messages.onDestroy, null);
-				}
-			}
 			foreach (Component c in go.components) c.destroyed = true;
 			go.destroyed = true;
 			registryDirty = true;
@@ -580,17 +558,18 @@ namespace UnityEngine {
 				Debug.LogError("Can't destroy Transform component of '" + c.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
 				return;
 			}
-			MonoBehaviour mb = c as MonoBehaviour;
-			if ((object)mb != null) {
-				if (mb.live) {
-					mb.live = false;
-					if (mb.messages.onDisable != null) Call(mb, mb.messages.onDisable, null);
-				}
-				if (mb.awoken && mb.messages.onDestroy != null) Call(mb, mb.messages.onDestroy, null);
-			}
+			Disable(c);
 			c.destroyed = true;
 			if ((object)c.go != null) c.go.components.Remove(c);
 			registryDirty = true;
+		}
+
+		// OnDisable for a live script on its way out.
+		static void Disable(Component c) {
+			MonoBehaviour mb = c as MonoBehaviour;
+			if ((object)mb == null || !mb.live) return;
+			mb.live = false;
+			Call(mb, mb.messages.onDisable, null);
 		}
 
 		// ---- Scenes -------------------------------------------------------------------------------------
@@ -621,7 +600,7 @@ namespace UnityEngine {
 				DestroyGameObject(go);
 			}
 			CompactRegistry();
-			Application.levelName = name;
+			Application.loadedLevelName = name;
 			Time.levelLoadAt = Time.now;
 			Build(scenes[name]);
 			if (!notify) return;
@@ -640,7 +619,7 @@ namespace UnityEngine {
 
 		// The Unity messages the frame loop sends, looked up once per script type.
 		internal sealed class MessageTable {
-			public Message awake, start, update, fixedUpdate, lateUpdate, onGUI, onEnable, onDisable, onDestroy;
+			public Message awake, start, update, fixedUpdate, lateUpdate, onGUI, onEnable, onDisable;
 		}
 
 		static readonly Dictionary<Type, MessageTable> tables = new Dictionary<Type, MessageTable>();
@@ -661,7 +640,6 @@ namespace UnityEngine {
 				onGUI = FindMessage(t, "OnGUI", NoArg),
 				onEnable = FindMessage(t, "OnEnable", NoArg),
 				onDisable = FindMessage(t, "OnDisable", NoArg),
-				onDestroy = FindMessage(t, "OnDestroy", NoArg),
 			};
 			tables[t] = table;
 			return table;
@@ -709,9 +687,10 @@ namespace UnityEngine {
 			return value == null ? NullArg : value.GetType();
 		}
 
-		// Calls it; an exception is logged (as Unity logs it) and the frame goes on; an IEnumerator result is
-		// started as a coroutine of the script.
+		// Calls it (when there is one); an exception is logged (as Unity logs it) and the frame goes on; an
+		// IEnumerator result is started as a coroutine of the script.
 		static object Call(MonoBehaviour target, Message m, object arg) {
+			if (m == null) return null;
 			try {
 				object result = m.method.Invoke(target, BindingFlags.DoNotWrapExceptions, null,
 					m.parameters == 0 ? null : new object[] { arg }, null);
@@ -724,7 +703,7 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void LogException(Exception e) {
+		static void LogException(Exception e) {
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
 			string where = "";
 			try {
@@ -736,40 +715,31 @@ namespace UnityEngine {
 			Debug.LogError(e.GetType().Name + ": " + e.Message + where);
 		}
 
-		// To every script on the object (enabled or not) while the object is active in the scene.
-		internal static void Send(GameObject go, string name, object value, bool hasArg, SendMessageOptions options) {
-			bool received = Deliver(go, name, value, hasArg);
-			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+		// To every script on the object (enabled or not) while the object is active in the scene; a broadcast
+		// goes on to the object's descendants (theirs too when the object is inactive).
+		internal static void Send(GameObject go, string name, object value, bool hasArg, SendMessageOptions options, bool broadcast = false) {
+			if (!Deliver(go, name, value, hasArg, broadcast) && options == SendMessageOptions.RequireReceiver) {
+				Debug.LogError((broadcast ? "BroadcastMessage " : "SendMessage ") + name + " has no receiver!");
 			}
 		}
 
-		internal static void Broadcast(GameObject go, string name, object value, bool hasArg, SendMessageOptions options) {
-			bool received = BroadcastTo(go, name, value, hasArg);
-			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("BroadcastMessage " + name + " has no receiver!");
-			}
-		}
-
-		static bool BroadcastTo(GameObject go, string name, object value, bool hasArg) {
-			bool received = Deliver(go, name, value, hasArg);
-			foreach (Transform child in go.tr.children.ToArray()) {
-				if (BroadcastTo(child.go, name, value, hasArg)) received = true;
-			}
-			return received;
-		}
-
-		static bool Deliver(GameObject go, string name, object value, bool hasArg) {
-			if (!IsLive(go)) return false;
+		static bool Deliver(GameObject go, string name, object value, bool hasArg, bool broadcast) {
 			bool received = false;
-			Type argKey = ArgKey(value, hasArg);
-			foreach (Component c in go.components.ToArray()) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if ((object)mb == null || mb.destroyed) continue;
-				Message m = FindMessage(mb.GetType(), name, argKey);
-				if (m == null) continue;
-				received = true;
-				Call(mb, m, value);
+			if (IsLive(go)) {
+				Type argKey = ArgKey(value, hasArg);
+				foreach (Component c in go.components.ToArray()) {
+					MonoBehaviour mb = c as MonoBehaviour;
+					if ((object)mb == null || mb.destroyed) continue;
+					Message m = FindMessage(mb.GetType(), name, argKey);
+					if (m == null) continue;
+					received = true;
+					Call(mb, m, value);
+				}
+			}
+			if (broadcast) {
+				foreach (Transform child in go.tr.children.ToArray()) {
+					if (Deliver(child.go, name, value, hasArg, true)) received = true;
+				}
 			}
 			return received;
 		}
@@ -859,77 +829,37 @@ namespace UnityEngine {
 		}
 
 		internal static void StopCoroutines(MonoBehaviour owner) {
-			foreach (Coroutine co in coroutines.ToArray()) {
-				if ((object)co.owner == (object)owner && !co.done) Finish(co);
+			foreach (Coroutine co in coroutines) {
+				if ((object)co.owner == (object)owner) co.done = true;
 			}
 		}
 
-		// Runs it to its next yield and sets what it waits for: a frame (0, null, anything else), game time
-		// (WaitForSeconds), or another coroutine (a yielded IEnumerator is started as one).
+		// Runs it to its next yield and sets what it waits for: game time (WaitForSeconds), else a frame
+		// (`yield return 0`).
 		static void Step(Coroutine co) {
-			for (int guard = 0; guard < 10000; guard++) {
-				if (co.done) return;
-				if (co.owner.destroyed) {
-					Finish(co);
+			object current;
+			try {
+				if (co.owner.destroyed || !co.routine.MoveNext()) {
+					co.done = true;
 					return;
 				}
-				object current;
-				try {
-					if (!co.routine.MoveNext()) {
-						Finish(co);
-						return;
-					}
-					current = co.routine.Current;
-				} catch (Exception e) {
-					LogException(e);
-					Finish(co);
-					return;
-				}
-				co.resumeFrame = frameCount + 1;
-				co.resumeTime = 0;
-				WaitForSeconds wait = current as WaitForSeconds;
-				if (wait != null) {
-					co.resumeTime = Time.now + wait.seconds;
-					return;
-				}
-				Coroutine other = current as Coroutine;
-				IEnumerator nested = current as IEnumerator;
-				if (nested != null) other = StartCoroutine(co.owner, nested);
-				if (other != null) {
-					if (other.done) continue;
-					co.waitingOn = other;
-					if (other.waiters == null) other.waiters = new List<Coroutine>();
-					other.waiters.Add(co);
-				}
+				current = co.routine.Current;
+			} catch (Exception e) {
+				LogException(e);
+				co.done = true;
 				return;
 			}
-		}
-
-		static void Finish(Coroutine co) {
-			if (co.done) return;
-			co.done = true;
-			if (co.waiters == null) return;
-			foreach (Coroutine w in co.waiters) {
-				w.waitingOn = null;
-				if (w.done) continue;
-				if (IsLive(w.owner.go) && !w.owner.destroyed) Step(w);
-				else w.resumeFrame = 0;
-			}
-			co.waiters = null;
+			co.resumeFrame = frameCount + 1;
+			WaitForSeconds wait = current as WaitForSeconds;
+			co.resumeTime = wait != null ? Time.now + wait.seconds : 0;
 		}
 
 		// Due coroutines; they pause while their object is inactive and end with their script.
 		static void RunCoroutines() {
-			if (coroutines.Count == 0) return;
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.done) continue;
-				if (co.owner.destroyed) {
-					Finish(co);
-					continue;
-				}
-				if (co.waitingOn != null || !IsLive(co.owner.go)) continue;
-				if (frameCount < co.resumeFrame || Time.now < co.resumeTime - Epsilon) continue;
-				Step(co);
+				if (co.owner.destroyed) co.done = true;
+				else if (IsLive(co.owner.go) && frameCount >= co.resumeFrame && Time.now >= co.resumeTime - Epsilon) Step(co);
 			}
 			coroutines.RemoveAll(co => co.done);
 		}

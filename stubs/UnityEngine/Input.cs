@@ -46,11 +46,7 @@ namespace UnityEngine {
 		}
 
 		internal static string KeyName(KeyCode key) {
-			switch (key) {
-				case KeyCode.Return: return "return";
-				case KeyCode.KeypadEnter: return "enter";
-				default: return key.ToString().ToLowerInvariant();
-			}
+			return key == KeyCode.Return ? "return" : "enter";
 		}
 
 		internal static void BeginFrame() {

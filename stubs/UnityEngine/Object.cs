@@ -7,20 +7,9 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	public class Object {
-		static int nextId;
-
-		internal int instanceId;
 		internal bool destroyed;
 		internal bool dontDestroy;
 		internal string objectName;
-
-		public Object() {
-			instanceId = NewId();
-		}
-
-		internal static int NewId() {
-			return ++nextId;
-		}
 
 		public string name {
 			get { return GetName(); }
@@ -63,7 +52,7 @@ namespace UnityEngine {
 		}
 
 		public override int GetHashCode() {
-			return instanceId;
+			return base.GetHashCode();
 		}
 
 		// At the end of the frame, or t seconds of game time later.
@@ -149,7 +138,6 @@ namespace UnityEngine {
 			var clone = (Object)RuntimeHelpers.GetUninitializedObject(type);
 			map[original] = clone;
 			CopyFields(original, clone, map);
-			clone.instanceId = NewId();
 			clone.objectName = original.objectName + "(Clone)";
 			return clone;
 		}
@@ -157,8 +145,8 @@ namespace UnityEngine {
 		static GameObject CloneHierarchy(GameObject src, Transform parent, Dictionary<object, object> map,
 				List<GameObject> made, List<KeyValuePair<Component, Component>> pairs) {
 			var go = new GameObject(src.objectName);
-			go.tagValue = src.tagValue;
-			go.layerValue = src.layerValue;
+			go.tag = src.tag;
+			go.layer = src.layer;
 			go.activeSelf = src.activeSelf;
 			map[src] = go;
 			map[src.tr] = go.tr;
@@ -184,7 +172,7 @@ namespace UnityEngine {
 			return go;
 		}
 
-		// The engine's own bookkeeping (ids, links, lifecycle flags, transform values) is set by the cloner,
+		// The engine's own bookkeeping (links, lifecycle flags, transform values) is set by the cloner,
 		// not copied: fields are taken from the most-derived type up to the first core class.
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<Type, bool> deepValueCache = new Dictionary<Type, bool>();
