@@ -56,7 +56,7 @@ public class BlockTests
 		});
 		Host.Frame();
 		On(block);
-		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip == block.shakingSound.clip && s.isPlaying);
+		Assert.True(Playing("rumble"));
 
 		Host.Seconds(0.5f);
 		Assert.Equal(home, block.transform.position);

@@ -6,7 +6,7 @@ public class CameraTests
 {
 	public CameraTests() { Host.Reset(); Host.quiet = true; }
 
-	// Where the camera sits behind a player facing `yaw`: distance 10, pitched 25 degrees.
+	// Where the camera settles behind a player facing `yaw`.
 	static Vector3 Behind(float yaw, float distance = 10) { return Quaternion.Euler(25, yaw, 0) * new Vector3(0, 0, -distance); }
 
 	static float Yaw(Vector3 v) { return (float)System.Math.Atan2(v.x, v.z) * Mathf.Rad2Deg; }
@@ -14,7 +14,7 @@ public class CameraTests
 	[Fact]
 	public void FollowsBehindTheRunningPlayerAndALookAtHoldsHimForItsTime()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		Transform cam = Scenes.mainCamera.transform, player = pc.transform;
 		Host.SetAxis("Vertical", 1);
 		Scenes.Frames(20);
@@ -40,7 +40,7 @@ public class CameraTests
 	[Fact]
 	public void TheHorizontalAxisTurnsCameraAndHeadingFasterTheLongerItIsHeld()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		Host.SetAxis("Horizontal", 1);
 		Scenes.Frames(50);
 		Host.SetAxis("Horizontal", 0);
@@ -54,7 +54,7 @@ public class CameraTests
 	[Fact]
 	public void AWallBetweenPlayerAndCameraPullsTheCameraInFrontOfIt()
 	{
-		Stage.Load();
+		Stage();
 		var wall = new GameObject("Wall", typeof(BoxCollider));
 		wall.transform.position = new Vector3(0, 2, -4);
 		wall.GetComponent<BoxCollider>().size = new Vector3(20, 4, 1);
@@ -70,7 +70,7 @@ public class CameraTests
 	[Fact]
 	public void AFallZoomsTheCameraOutAndLandingBringsItBack()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		pc.rigidbody.position = new Vector3(0, 40, 0);
 		Scenes.Frames(50);
 		Assert.InRange((Scenes.mainCamera.transform.position - pc.transform.position).magnitude, 13.5f, 15.5f);

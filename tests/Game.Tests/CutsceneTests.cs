@@ -10,8 +10,7 @@ public class CutsceneTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 		cuts = Scenes.Find("CutsceneManager").GetComponent<CutsceneManager>();
 	}
 

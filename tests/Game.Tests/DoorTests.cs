@@ -32,7 +32,7 @@ public class DoorTests
 		});
 
 		Enter(player, pad);
-		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip == door.soundEffect.clip && s.isPlaying);
+		Assert.True(Playing("creak"));
 		Host.Seconds(1.5f);
 		Assert.Equal(1.5f, Opened(), 3);
 

@@ -11,7 +11,7 @@ public class HazardTests
 
 	Bomb Bomb(Vector3 at)
 	{
-		pc = Stage.Load();
+		pc = Stage();
 		var bomb = Make<Bomb>("Bomb", at);
 		bomb.fuseTimer = 1;
 		bomb.bombSparksPrefab = Host.Prefab("Sparks");
@@ -21,14 +21,14 @@ public class HazardTests
 	[Fact]
 	public void TouchingAHazardKnocksThePlayerAwayStunnedUntilHeLands()
 	{
-		pc = Stage.Load();
+		pc = Stage();
 		var spikes = Make<Knockback>("Spikes", new Vector3(0, 0.5f, -2));
 		Enter(pc.gameObject, spikes);
 		Assert.Equal(new Vector3(0, 20, 10), pc.rigidbody.velocity);
 		Host.SetAxis("Vertical", -1);
 		Scenes.Frames(10);
 		Assert.Equal(State.Stunned, pc.fallingState);
-		Assert.Equal(1f, Stage.Weight(pc, "stunned"));
+		Assert.Equal(1f, Weight(pc, "stunned"));
 		Assert.Equal(10f, pc.rigidbody.velocity.z);
 		Assert.True(pc.transform.position.y > 2);
 		Scenes.Frames(35);
@@ -71,7 +71,7 @@ public class HazardTests
 	[Fact]
 	public void OnlyThePlayerIsKnockedAndAContactPointHazardPushesFromWhereItHit()
 	{
-		pc = Stage.Load();
+		pc = Stage();
 		var wall = Make<Knockback>("Wall", new Vector3(5, 0, 0));
 		var crate = new GameObject("Crate", typeof(Rigidbody), typeof(BoxCollider));
 		Host.Collide("OnCollisionEnter", wall.collider, crate.GetComponent<Collider>(), Vector3.zero, Vector3.up);
@@ -88,7 +88,7 @@ public class HazardTests
 	[Fact]
 	public void AStunSwitchStunsBothWaysAndAStunnedPlayerCannotAttackOrLandForAFifthOfASecond()
 	{
-		pc = Stage.Load();
+		pc = Stage();
 		var zap = new GameObject("Zap", typeof(ToggleStunPlayer)).GetComponent<ToggleStunPlayer>();
 		zap.OnToggleOn(0);
 		Host.HoldKey("x", true);

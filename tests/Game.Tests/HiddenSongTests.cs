@@ -16,14 +16,6 @@ public class HiddenSongTests : System.IDisposable
 
 	public void Dispose() { Mp3PlayerDelegate.autoMode = true; }
 
-	static bool Playing(string clip)
-	{
-		foreach (AudioSource a in GameObject.Find("+Managers").GetComponents(typeof(AudioSource))) {
-			if (a.isPlaying && a.clip.name == clip) return true;
-		}
-		return false;
-	}
-
 	[Fact]
 	public void TheSongIsSavedOnPickupAndEnterWithinTheWindowPlaysItInTheMusicPlayer()
 	{
@@ -38,7 +30,7 @@ public class HiddenSongTests : System.IDisposable
 		Scenes.Frames(200);
 		Host.PressKey("return");
 		Scenes.Frames(25);
-		Assert.True(Playing("file:///music/ferb00"));
+		Assert.True(Song("file:///music/ferb00").isPlaying);
 		Assert.True(Host.Shows("songFerb00"));
 		Assert.True(Host.Shows("Bonus Music Player"));
 		Assert.True(GameManager.i.clockPaused);

@@ -10,8 +10,7 @@ public class LevelCompleteTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 		Started();
 	}
 
@@ -23,8 +22,7 @@ public class LevelCompleteTests
 
 	void Retry()
 	{
-		Host.Click("Retry");
-		Host.Frame();
+		Click("Retry");
 		Started();
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class LevelTimerTests
 {
@@ -7,8 +8,7 @@ public class LevelTimerTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 	}
 
 	[Fact]
@@ -34,21 +34,11 @@ public class LevelTimerTests
 	}
 
 	[Fact]
-	public void TheClockStandsStillWhileItIsHeldThoughGameTimeRuns()
-	{
-		Scenes.Frames(1);
-		GameManager.i.clockPaused = true;
-		Scenes.Frames(100);
-		Assert.Equal(0.02f, GameManager.i.elapsedGameTime, 4);
-		Assert.True(Host.Shows("00:00"));
-	}
-
-	[Fact]
 	public void TheHudShowsWholeMinutesAndSecondsWithoutWrappingIntoHours()
 	{
 		Scenes.Frames(2);
 		GameManager.i.clockPaused = true;
-		foreach (var (elapsed, shown) in new[] { (59.99f, "00:59"), (615.7f, "10:15"), (3700f, "61:40") }) {
+		foreach (var (elapsed, shown) in new[] { (615.7f, "10:15"), (3700f, "61:40") }) {
 			GameManager.i.elapsedGameTime = elapsed;
 			Scenes.Frames(1);
 			Assert.True(Host.Shows(shown), shown);

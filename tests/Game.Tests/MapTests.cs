@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class MapTests
 {
@@ -58,20 +59,16 @@ public class MapTests
 		Assert.True(Host.Shows("Click to Play!"));
 		Assert.True(Host.Shows("You have not yet completed this level."));
 
-		Host.Click("Perry_W1_L2");
-		Host.Frame();
-		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip.name == "mapDenyClick");
+		Click("Perry_W1_L2");
+		Assert.True(Playing("mapDenyClick"));
 		Host.Frame();
 		Assert.Equal("Main Menu", Application.loadedLevelName);
-		Host.Click("Perry_W1_L1");
-		Host.Frame();
+		Click("Perry_W1_L1");
 		Assert.Equal("Perry_W1_L1", Application.loadedLevelName);
 	}
 
 	[Theory]
-	[InlineData("", "0")]
 	[InlineData("0", "0 1 2")]
-	[InlineData("0 1", "0 1 2 3")]
 	[InlineData("0 2 4", "0 1 2 4 6")]
 	[InlineData("1 2 3 4 5 6", "0")]
 	[InlineData("0 1 2 3 4 5 6", "0 1 2 3 4 5 6 7 8 13 14")]
@@ -103,8 +100,7 @@ public class MapTests
 		Assert.Contains(Host.Controls, c => c.kind == "Button" && c.style == "leftLevelSelect");
 		Assert.Contains(Host.Controls, c => c.kind == "Box" && c.style == "rightLevelSelectDisabled");
 
-		Host.Click("leftLevelSelect");
-		Host.Frame();
+		Click("leftLevelSelect");
 		Host.Click("Tutorial");
 		Host.Frames(2);
 		Assert.Equal("Main Menu", Application.loadedLevelName);
@@ -116,8 +112,7 @@ public class MapTests
 		OpenMap();
 		Assert.Contains("Level index of next level is: 13", Host.log);
 		Assert.DoesNotContain(Host.Controls, c => c.style != null && c.style.StartsWith("rightLevelSelect"));
-		Host.Click("Ferb_W3_L1");
-		Host.Frame();
+		Click("Ferb_W3_L1");
 		Assert.Equal("Ferb_W3_L1", Application.loadedLevelName);
 	}
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class MusicTests
 {
@@ -10,17 +11,6 @@ public class MusicTests
 		Host.quiet = true;
 		Mp3PlayerDelegate.autoMode = true;
 		Scenes.RegisterAll();
-	}
-
-	static AudioSource Source(string clip)
-	{
-		return MusicManager.i.GetComponents<AudioSource>().Single(a => a.clip != null && a.clip.name == clip);
-	}
-
-	static void Click(string label)
-	{
-		Host.Click(label);
-		Host.Frames(2);
 	}
 
 	static string Picked()
@@ -35,38 +25,38 @@ public class MusicTests
 		PersistantData.SetJustMusicForLevel("Ferb_W1_L2", true);
 		Host.LoadFirstScene("Main Menu");
 		Host.Frames(2);
-		Click("music");
+		Click("music", 2);
 		Assert.Equal(new[] { "songFerb00", "songFerb02" }, Host.Controls.Where(c => c.kind == "SelectionGrid").Select(c => c.text));
 
-		Click("songFerb02");
+		Click("songFerb02", 2);
 		Assert.True(Host.Shows("[LOADING]"));
 		Host.Seconds(0.4f);
-		AudioSource song = Source("file:///music/ferb02");
+		AudioSource song = Song("file:///music/ferb02");
 		Assert.True(song.isPlaying);
 		Assert.Contains(Host.Controls, c => c.texture == "isPlaying");
 		Assert.False(Mp3PlayerDelegate.autoMode);
 
-		Click("play");
+		Click("play", 2);
 		Assert.False(song.isPlaying);
-		Click("play");
+		Click("play", 2);
 		Assert.True(song.isPlaying);
 
-		Click("next");
+		Click("next", 2);
 		Assert.EndsWith("0", Picked());
-		Click("previous");
+		Click("previous", 2);
 		Assert.EndsWith("1", Picked());
 
 		int picks = Host.log.Count(line => line.StartsWith("Selected song"));
-		Click("repeat");
-		Click("next");
+		Click("repeat", 2);
+		Click("next", 2);
 		Assert.Contains("    doing a repeat one.", Host.log);
 		Assert.EndsWith("1", Picked());
-		Click("repeat");
-		Click("shuffle");
-		Click("next");
+		Click("repeat", 2);
+		Click("shuffle", 2);
+		Click("next", 2);
 		Assert.Contains("    doing a shuffle.", Host.log);
 		Assert.Equal(picks + 2, Host.log.Count(line => line.StartsWith("Selected song")));
-		Click("close");
+		Click("close", 2);
 		Assert.False(Host.Shows("Bonus Music Player"));
 	}
 
@@ -77,15 +67,15 @@ public class MusicTests
 		PersistantData.SetJustMusicForLevel("Perry_W1_L1", true);
 		Host.LoadFirstScene("Main Menu");
 		Host.Frames(2);
-		Click("music");
-		Click("songPerry01");
+		Click("music", 2);
+		Click("songPerry01", 2);
 		Host.Seconds(120);
-		Assert.True(Source("file:///music/ferb00").isPlaying);
+		Assert.True(Song("file:///music/ferb00").isPlaying);
 
 		PlayerPrefs.DeleteAll();
 		MusicManager.i.UpdateTrackListing();
-		Click("next");
-		Assert.True(Source("menuSong").isPlaying);
+		Click("next", 2);
+		Assert.True(Song("menuSong").isPlaying);
 	}
 
 	[Fact]
@@ -93,14 +83,14 @@ public class MusicTests
 	{
 		Host.LoadFirstScene("Tutorial");
 		Scenes.Frames(2);
-		AudioSource level = Source("defaultSong");
+		AudioSource level = Song("defaultSong");
 		Assert.True(level.isPlaying);
 		Assert.True(level.loop);
 		Host.Seconds(2);
 		Assert.Equal(0.5f, level.volume, 3);
 
 		MusicManager.i.Play(new AudioClip("boss", 60));
-		AudioSource boss = Source("boss");
+		AudioSource boss = Song("boss");
 		Host.Seconds(0.75f);
 		Assert.Equal(0.25f, boss.volume, 2);
 		Assert.Equal(0.25f, level.volume, 2);

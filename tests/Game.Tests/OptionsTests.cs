@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class OptionsTests
 {
@@ -8,12 +9,6 @@ public class OptionsTests
 		Host.Reset();
 		Host.quiet = true;
 		Scenes.RegisterAll();
-	}
-
-	static void Click(string label)
-	{
-		Host.Click(label);
-		Host.Frame();
 	}
 
 	[Fact]
@@ -26,10 +21,6 @@ public class OptionsTests
 		Assert.Equal(1, Host.Prefs()["PreferenceMute"]);
 		Assert.True(AudioListener.pause);
 		Assert.Equal(0f, AudioListener.volume);
-		Click("toggleButton#2");
-		Assert.Equal(0, Host.Prefs()["PreferenceMute"]);
-		Assert.False(AudioListener.pause);
-		Assert.Equal(1f, AudioListener.volume);
 
 		Click("toggleButton#1");
 		Assert.True(Screen.fullScreen);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class OrbTests
 {
@@ -7,8 +8,7 @@ public class OrbTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 	}
 
 	[Fact]

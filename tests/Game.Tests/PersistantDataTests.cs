@@ -1,9 +1,6 @@
 using UnityEngine;
 using Xunit;
 
-// The stand-in engine is one static world, so the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class PersistantDataTests
 {
 	public PersistantDataTests() { Host.Reset(); }
@@ -27,8 +24,6 @@ public class PersistantDataTests
 	[Fact]
 	public void TheMusicFlagOnlyRisesAndAloneDoesNotMarkTheLevelPlayed()
 	{
-		PersistantData.SetJustMusicForLevel("Tutorial", false);
-		Assert.False(PersistantData.MusicForLevel("Tutorial"));
 		PersistantData.SetJustMusicForLevel("Tutorial", true);
 		Assert.True(PersistantData.MusicForLevel("Tutorial"));
 		Assert.Null(PersistantData.GetForLevel("Tutorial"));

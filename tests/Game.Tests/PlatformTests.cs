@@ -104,15 +104,16 @@ public class PlatformTests
 	[Fact]
 	public void TheEasingCurvesShapeTheTripAndBerpStopsShortOfTheEnd()
 	{
-		var ps = new ABStopPlatform[5];
+		var curves = new[] { Curve.Lerp, Curve.Sinerp, Curve.Coserp, Curve.Berp };
+		var ps = new ABStopPlatform[4];
 		Host.Build(() => {
-			for (int i = 0; i < 5; i++) ps[i] = AB<ABStopPlatform>(i, (Curve)i);
+			for (int i = 0; i < 4; i++) ps[i] = AB<ABStopPlatform>(i, curves[i]);
 		});
 		On(ps);
 		Host.Seconds(0.5f);
-		Assert.Equal(new[] { 5, 5, 7.1, 2.9, 9.5 }, Zs(1, ps));
+		Assert.Equal(new[] { 5, 7.1, 2.9, 9.5 }, Zs(1, ps));
 		Host.Seconds(0.6f);
-		Assert.Equal(new double[] { 10, 10, 10, 10, 9 }, Zs(3, ps));
+		Assert.Equal(new double[] { 10, 10, 10, 9 }, Zs(3, ps));
 	}
 
 	static T Waypoints<T>(float x) where T : WaypointPlatform

@@ -4,25 +4,6 @@ using Xunit;
 using static SetPiece;
 using State = PlayerController.FallingState;
 
-// The example's level, its player standing on the floor and the camera settled (Scenes.Frames does
-// the floor's contacts).
-static class Stage
-{
-	public static PlayerController Load(System.Action<PlayerController> before = null)
-	{
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
-		var pc = Scenes.player.GetComponent<PlayerController>();
-		if (before != null) before(pc);
-		Scenes.Frames(100);
-		return pc;
-	}
-
-	public static bool Playing(string clip) { return Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip && s.clip.name == clip); }
-
-	public static float Weight(PlayerController pc, string clip) { return pc.animation[clip].weight; }
-}
-
 public class PlayerTests
 {
 	public PlayerTests() { Host.Reset(); Host.quiet = true; }
@@ -30,7 +11,7 @@ public class PlayerTests
 	[Fact]
 	public void RunsWithTheAxesJumpsGlidesOnTheHeldButtonLandsAndAttacks()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		var body = pc.rigidbody;
 		Host.SetAxis("Vertical", 1);
 		Scenes.Frames(25);
@@ -39,7 +20,7 @@ public class PlayerTests
 		Assert.Equal(0f, body.position.y);
 		Assert.Equal(State.Grounded, pc.fallingState);
 		Assert.Equal(1f, pc.footstepLoop.volume);
-		Assert.Equal(1f, Stage.Weight(pc, "running"));
+		Assert.Equal(1f, Weight(pc, "running"));
 
 		Host.SetButton("Jump", true);
 		Scenes.Frames(20);
@@ -48,7 +29,7 @@ public class PlayerTests
 		Scenes.Frames(40);
 		Assert.Equal(State.Gliding, pc.fallingState);
 		Assert.Equal(-7f / 3, body.velocity.y, 1); // each step v = 0.7 * (v - 1)
-		Assert.Equal(1f, Stage.Weight(pc, "glider opening"));
+		Assert.Equal(1f, Weight(pc, "glider opening"));
 
 		Host.SetButton("Jump", false);
 		Scenes.Frames(5);
@@ -63,7 +44,7 @@ public class PlayerTests
 		Scenes.Frames(1);
 		Host.HoldKey("x", false);
 		Assert.Equal(State.Attacking, pc.fallingState);
-		Assert.Equal(1f, Stage.Weight(pc, "attack2"));
+		Assert.Equal(1f, Weight(pc, "attack2"));
 		Scenes.Frames(4);
 		Assert.Equal(0.1f + 0.08f + 0.06f + 0.04f + 0.02f, body.position.y, 4);
 		Assert.Equal(5 * 8 * 0.02f, body.position.z - at.z, 4);
@@ -74,7 +55,7 @@ public class PlayerTests
 	[Fact]
 	public void AHeldJumpRisesHigherThanATapAndHoldingOnDoesNotJumpAgain()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		var body = pc.rigidbody;
 		float top = 0;
 		Press("Jump");
@@ -96,19 +77,19 @@ public class PlayerTests
 	[Fact]
 	public void AShortDropLandsSilentlyAndALongFallIsCappedAndLandsWithASound()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		var body = pc.rigidbody;
 		body.position = new Vector3(0, 0.3f, 0);
 		Scenes.Frames(10);
 		Assert.Equal(State.Grounded, pc.fallingState);
-		Assert.False(Stage.Playing("landSound"));
+		Assert.False(Playing("landSound"));
 
 		body.position = new Vector3(0, 100, 0);
 		Scenes.Frames(60);
 		Assert.Equal(-pc.maxFallingSpeed, body.velocity.y);
 		Scenes.Frames(80);
 		Assert.Equal(State.Grounded, pc.fallingState);
-		Assert.True(Stage.Playing("landSound"));
+		Assert.True(Playing("landSound"));
 	}
 
 	[Fact]
@@ -118,7 +99,7 @@ public class PlayerTests
 		burst.AddComponent<ParticleEmitter>();
 		var ring = new GameObject("Ring", typeof(EmitRingOfExpandingParticles));
 		ring.transform.parent = burst.transform;
-		var pc = Stage.Load(p => {
+		var pc = Stage(p => {
 			p.useRocketJump = true;
 			p.leftBoot = new GameObject("LeftBoot", typeof(RocketBoot));
 			p.rightBoot = new GameObject("RightBoot", typeof(RocketBoot));
@@ -145,7 +126,7 @@ public class PlayerTests
 	[Fact]
 	public void OnSlipperyGroundThePlayerCoastsWhereOtherGroundStopsHim()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		var body = pc.rigidbody;
 		foreach (string tag in new[] { "Untagged", "Slippery" }) {
 			Scenes.floor.tag = tag;
@@ -162,7 +143,7 @@ public class PlayerTests
 	public void GlidingOpensTheWingsAndContrailsAndLandingFoldsThem()
 	{
 		var parts = new GameObject[4];
-		var pc = Stage.Load(p => {
+		var pc = Stage(p => {
 			for (int i = 0; i < 4; i++) {
 				parts[i] = i < 2 ? new GameObject("Wing" + i) : new GameObject("Contrail" + i, typeof(TrailRenderer), typeof(ContrailMagic));
 				parts[i].transform.parent = p.transform;
@@ -189,11 +170,11 @@ public class PlayerTests
 	[Fact]
 	public void AfterFiveIdleSecondsAnIdleVariantPlaysWithItsSound()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		Scenes.Frames(150);
-		Assert.Equal(1f, Stage.Weight(pc, "idle"));
+		Assert.Equal(1f, Weight(pc, "idle"));
 		Scenes.Frames(20);
-		Assert.Equal(1f, Stage.Weight(pc, "idle2") + Stage.Weight(pc, "idle3"));
-		Assert.True(Stage.Playing("idleSound"));
+		Assert.Equal(1f, Weight(pc, "idle2") + Weight(pc, "idle3"));
+		Assert.True(Playing("idleSound"));
 	}
 }

@@ -63,14 +63,12 @@ public class PortalTests
 	// The player's model, which a portal copies while he spans it (the example's player has none).
 	static PlayerController Player()
 	{
-		var pc = Stage.Load();
+		var pc = Stage();
 		var model = new GameObject("Model", typeof(MeshRenderer));
 		model.transform.parent = pc.transform;
 		pc.GetComponent<TransportableObject>().meshParent = model;
 		return pc;
 	}
-
-	static void Enter(Component body, Portal p) { Host.Trigger("OnTriggerEnter", body.GetComponent<Collider>(), p.collider); }
 
 	[Fact]
 	public void ACrateThatCrossesAPortalComesOutOfItsExitTurnedAndScaled()
@@ -78,7 +76,7 @@ public class PortalTests
 		Pair();
 		b.scale = 2;
 		var crate = Crate(new Vector3(0, 0, -1), new Vector3(0, 0, 5));
-		Enter(crate, a);
+		Enter(crate.gameObject, a);
 		Host.Frames(5);
 		Transform copy = GameObject.Find("Mesh(Clone)").transform.parent;
 		Assert.True(Near(copy.position, new Vector3(20 - 2 * crate.position.z, 0, 0)));
@@ -96,7 +94,7 @@ public class PortalTests
 		var door = new GameObject("Door", typeof(EnableGameObject)).GetComponent<EnableGameObject>();
 		a.toggleables = new ToggleableScript[] { door };
 		var crate = Crate(new Vector3(0, 0, -1), new Vector3(0, 0, -10));
-		Enter(crate, a);
+		Enter(crate.gameObject, a);
 		Host.Frame();
 		Assert.False(door.gameObject.active);
 		Assert.Equal(1, Count("Mesh(Clone)"));
@@ -111,7 +109,7 @@ public class PortalTests
 	{
 		Pair();
 		var plain = Crate(new Vector3(0, 0, -0.1f), new Vector3(0, 0, 5), false);
-		Enter(plain, a);
+		Enter(plain.gameObject, a);
 		Host.Frames(5);
 		Assert.True(plain.position.z > 0 && plain.position.x == 0);
 
@@ -121,7 +119,7 @@ public class PortalTests
 		blast.goodiePrefab = Host.Prefab("Orb");
 		blast.goodiePrefab.AddComponent<Rigidbody>();
 		blast.sounds = new AudioCrumb[0];
-		Enter(bomb, a);
+		Enter(bomb.gameObject, a);
 		Host.Frame();
 		Assert.False(bomb);
 		Assert.Equal(5, Count("Orb(Clone)"));
@@ -135,7 +133,7 @@ public class PortalTests
 		Assert.False(a.portalRenderer.enabled);
 		Assert.Equal("Untagged", a.gameObject.tag);
 		var crate = Crate(new Vector3(0, 0, -0.1f), new Vector3(0, 0, 5));
-		Enter(crate, a);
+		Enter(crate.gameObject, a);
 		Host.Frames(5);
 		Assert.True(crate.position.z > 0);
 		a.OnToggleOn(0);
@@ -154,7 +152,7 @@ public class PortalTests
 			b.exit = a;
 		});
 		Host.SetAxis("Vertical", 1);
-		Enter(pc, a);
+		Enter(pc.gameObject, a);
 		Scenes.Frames(15);
 		Assert.True(pc.transform.position.z > 21 && pc.transform.position.x > -8);
 		Scenes.Frames(30);
@@ -182,7 +180,7 @@ public class PortalTests
 		Assert.False(m.exits[1].isConnected);
 
 		var crate = Crate(new Vector3(0, 0, -1), Vector3.zero);
-		Enter(crate, m);
+		Enter(crate.gameObject, m);
 		Host.Seconds(2);
 		Assert.Equal(m.exits[0], m.exit);
 		Host.Trigger("OnTriggerExit", crate.collider, m.collider);
@@ -207,7 +205,7 @@ public class PortalTests
 		pc.rigidbody.position = new Vector3(15, -9, 3);
 		Scenes.Frames(1);
 		Assert.Equal(new Vector3(15, -10, 3), pit.transform.position);
-		Enter(pc, pit);
+		Enter(pc.gameObject, pit);
 		Scenes.Frames(10);
 		Assert.True(pc.transform.position.y > 5);
 		Assert.Equal(pit, b.exit);

@@ -10,8 +10,7 @@ public class PowerUpTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 		gm = Scenes.gameManager.GetComponent<GameManager>();
 		gm.extraSuckTime = 2;
 		gm.extraSuckDistance = 5;
@@ -46,12 +45,6 @@ public class PowerUpTests
 		return Scenes.player.transform.Find(effect + "(Clone)").Find("Sparks").GetComponent<ParticleEmitter>();
 	}
 
-	static AudioClip Speaking()
-	{
-		AudioSource source = SpeechManager.i.GetSource();
-		return source.isPlaying ? source.clip : null;
-	}
-
 	[Fact]
 	public void EachPowerUpSwitchesItsFlagAndEffectOnForItsTimeWithItsMessageAndSong()
 	{
@@ -59,7 +52,7 @@ public class PowerUpTests
 		Assert.True(gm.extraSuckingPower);
 		Assert.True(Host.Shows(Localize.Get("MagnetPowerupText")));
 		Assert.Equal(1, PlayerPrefs.GetInt("hasSeenMagnet"));
-		Assert.Equal("magnetPowerupSong", Speaking().name);
+		Assert.Equal("magnetPowerupSong", Saying());
 		Scenes.Frames(95);
 		Assert.True(Sparks("Magnetism").emit);
 		Scenes.Frames(10);
@@ -78,7 +71,7 @@ public class PowerUpTests
 		Assert.True(gm.invincible);
 		Assert.True(Host.Shows(Localize.Get("InvincPowerupText")));
 		Assert.Equal(1, PlayerPrefs.GetInt("hasSeenInvinc"));
-		Assert.Equal("invinciblePowerupSongPerry", Speaking().name);
+		Assert.Equal("invinciblePowerupSongPerry", Saying());
 		Scenes.Frames(205);
 		Assert.False(gm.invincible);
 		Assert.False(Sparks("Glow").emit);

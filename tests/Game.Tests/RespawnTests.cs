@@ -10,8 +10,7 @@ public class RespawnTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 		first = Scenes.respawn.GetComponent<RespawnPortal>();
 	}
 

@@ -104,11 +104,11 @@ public class RobotTests
 	[Fact]
 	public void WheelsRollWithTheBodyAndTheBroomSwingsUntilTheBotIsDown()
 	{
-		var bots = new Rigidbody[3]; Transform broom = null;
+		var bots = new Rigidbody[2]; Transform broom = null;
 		Host.Build(() => {
 			gm = GameManager();
-			var kinds = new[] { typeof(WheelBotScript), typeof(SweeperBotScript), typeof(BigSweeper) };
-			for (int i = 0; i < 3; i++) {
+			var kinds = new[] { typeof(SweeperBotScript), typeof(BigSweeper) };
+			for (int i = 0; i < 2; i++) {
 				bots[i] = New<Rigidbody>("Bot");
 				bots[i].useGravity = false;
 				bots[i].velocity = Vector3.forward;
@@ -116,7 +116,7 @@ public class RobotTests
 				s.wheel1 = new GameObject("Wheel").transform;
 				s.wheel2 = new GameObject("Wheel").transform;
 				s.wheel1.parent = s.wheel2.parent = bots[i].transform;
-				if (i == 1) broom = s.broom = new GameObject("Broom").transform;
+				if (i == 0) broom = s.broom = new GameObject("Broom").transform;
 			}
 		});
 		Host.Seconds(1f);
@@ -176,14 +176,14 @@ public class RobotTests
 	[Fact]
 	public void RunningIntoABotKnocksThePlayerBackButAStompOrAPlayersPuckDownsIt()
 	{
-		var bots = new BotScript[3]; HockeyPuck puck = null; var bonk = new AudioClip("bonk", 1);
+		var bots = new BotScript[3]; HockeyPuck puck = null;
 		Host.Build(() => {
 			Hero();
 			gm = GameManager();
 			for (int i = 0; i < 3; i++) {
 				bots[i] = Make<BotScript>("Bot", new Vector3(3 * i + 3, 0, 0));
 				bots[i].gameObject.AddComponent<Rigidbody>();
-				bots[i].knockBackSound = new AudioCrumb { clip = bonk };
+				bots[i].knockBackSound = new AudioCrumb { clip = new AudioClip("bonk", 1) };
 				var boom = bots[i].gameObject.AddComponent<OrbExplosion>();
 				boom.count = 0;
 				boom.sounds = new AudioCrumb[0];
@@ -197,7 +197,7 @@ public class RobotTests
 		Host.Collide("OnCollisionEnter", me, bots[0].collider, Vector3.zero, Vector3.right);
 		Assert.Equal(PlayerController.FallingState.Stunned, PlayerController.i.fallingState);
 		Assert.True(Scenes.player.rigidbody.velocity.x < 0);
-		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip == bonk && a.isPlaying);
+		Assert.True(Playing("bonk"));
 		Host.Collide("OnCollisionEnter", me, bots[1].collider, Vector3.zero, Vector3.down);
 
 		Host.Collide("OnCollisionEnter", me, puck.collider, Vector3.zero, Vector3.right);

@@ -7,8 +7,6 @@ public class SoundAndEffectTests
 {
 	public SoundAndEffectTests() { Host.Reset(); }
 
-	static bool Playing(AudioClip clip) { return Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == clip && s.isPlaying); }
-
 	[Fact]
 	public void ATriggerSoundPlaysForThePlayerNotOverItselfAndOnceIfSet()
 	{
@@ -40,13 +38,12 @@ public class SoundAndEffectTests
 	[Fact]
 	public void ToggledSoundsPlayOnOrBothWaysAndAStopperSilencesItsSource()
 	{
-		var ding = new AudioClip("ding", 1f); var dong = new AudioClip("dong", 1f);
 		PlaySound once = null, both = null; StopAudioSource stopper = null;
 		Host.Build(() => {
 			once = New<PlaySound>("Once");
-			once.sound = new AudioCrumb { clip = ding };
+			once.sound = new AudioCrumb { clip = new AudioClip("ding", 1f) };
 			both = New<PlaySound>("Both");
-			both.sound = new AudioCrumb { clip = dong };
+			both.sound = new AudioCrumb { clip = new AudioClip("dong", 1f) };
 			both.alsoPlayWhenTurningOff = true;
 			stopper = New<StopAudioSource>("Radio", typeof(AudioSource));
 			stopper.audio.clip = new AudioClip("music", 60f);
@@ -55,11 +52,11 @@ public class SoundAndEffectTests
 		stopper.audio.Play();
 
 		On(once, both, stopper);
-		Assert.True(Playing(ding) && Playing(dong));
+		Assert.True(Playing("ding") && Playing("dong"));
 		Assert.False(stopper.audio.isPlaying);
 		Host.Seconds(1.1f);
 		Off(once, both, stopper);
-		Assert.True(!Playing(ding) && Playing(dong));
+		Assert.True(!Playing("ding") && Playing("dong"));
 	}
 
 	[Fact]

@@ -10,16 +10,9 @@ public class SpeechAndTVTests
 	{
 		Host.Reset();
 		Host.quiet = true;
-		Scenes.RegisterAll();
-		Host.LoadFirstScene("Tutorial");
+		Tutorial();
 		speech = Scenes.Find("SpeechManager").GetComponent<SpeechManager>();
 		Scenes.Frames(1);
-	}
-
-	string Saying()
-	{
-		AudioSource source = speech.GetSource();
-		return source.isPlaying ? source.clip.name : null;
 	}
 
 	[Fact]

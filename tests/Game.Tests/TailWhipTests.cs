@@ -13,7 +13,7 @@ public class TailWhipTests
 	// A crate two units ahead of the player, breaking into `count` orbs, and the tail's trigger on the player.
 	BoxExplosion Crate(int count = 5)
 	{
-		pc = Stage.Load();
+		pc = Stage();
 		var orb = Host.Prefab("Orb");
 		orb.AddComponent<Rigidbody>().isKinematic = true;
 		var crate = Make<BoxExplosion>("Crate", new Vector3(0, 0.5f, 2));
@@ -41,7 +41,7 @@ public class TailWhipTests
 		var orbs = Orbs();
 		Assert.Equal(5, orbs.Length);
 		Assert.All(orbs, o => Assert.True(!o.isKinematic && o.velocity.y == 2 && o.position.y > 0.5f));
-		Assert.True(Stage.Playing("crunch"));
+		Assert.True(Playing("crunch"));
 		Scenes.Frames(1);
 		Assert.False(crate);
 	}
@@ -66,8 +66,8 @@ public class TailWhipTests
 		Scenes.Frames(1);
 		Assert.Equal(2, Orbs().Length);
 		Assert.Equal(1, Count("Dust(Clone)"));
-		Assert.True(Stage.Playing("a") ^ Stage.Playing("b"));
-		Assert.False(Stage.Playing("crunch"));
+		Assert.True(Playing("a") ^ Playing("b"));
+		Assert.False(Playing("crunch"));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class TitleScreenTests
 {
@@ -19,8 +20,7 @@ public class TitleScreenTests
 		Assert.Contains(Host.Controls, c => c.kind == "Button" && c.style == "options");
 		Assert.Contains(Host.Controls, c => c.kind == "Button" && c.style == "music");
 
-		Host.Click("Play");
-		Host.Frame();
+		Click("Play");
 		Assert.Equal("Cut Scenes", Application.loadedLevelName);
 	}
 
@@ -28,23 +28,19 @@ public class TitleScreenTests
 	public void TheCornerButtonsOpenTheirPopUpsOverTheTitleWhichThenTakesNoClicks()
 	{
 		Host.Frame();
-		Host.Click("options");
-		Host.Frame();
+		Click("options");
 		Assert.True(Host.Shows("Options"));
 		Assert.True(Host.Shows("Play"));
 		Assert.Contains("Loading options screen", Host.log);
 
-		Host.Click("Play");
-		Host.Frame();
+		Click("Play");
 		Assert.Equal("Main Menu", Application.loadedLevelName);
 
-		Host.Click("music");
-		Host.Frame();
+		Click("music");
 		Assert.True(Host.Shows("Bonus Music Player"));
 		Assert.False(Host.Shows("Options"));
 
-		Host.Click("music");
-		Host.Frame();
+		Click("music");
 		Assert.False(Host.Shows("Bonus Music Player"));
 		Assert.True(Host.Shows("Play"));
 	}

@@ -3,44 +3,6 @@ using UnityEngine;
 using Xunit;
 using static SetPiece;
 
-// Scene pieces for the level-object tests.
-static class SetPiece
-{
-	// The Player singleton with its one Animation, a body and a collider.
-	public static GameObject Player(Vector3 at = default(Vector3))
-	{
-		var p = new GameObject("Player", typeof(Player), typeof(Animation), typeof(Rigidbody), typeof(BoxCollider));
-		p.tag = "Player";
-		p.layer = 8;
-		p.rigidbody.useGravity = false;
-		p.transform.position = at;
-		return p;
-	}
-
-	// The example's player with PlayerController, and the camera it steers by.
-	public static GameObject Hero() { Scenes.Player(); Scenes.PlayerCamera(); return Scenes.player; }
-	public static GameManager GameManager() { return New<GameManager>("GameManager", typeof(AudioSource)); }
-	public static T New<T>(string name, params System.Type[] more) where T : Component { return new GameObject(name, more).AddComponent<T>(); }
-
-	public static T Make<T>(string name, Vector3 at = default(Vector3)) where T : Component
-	{
-		var c = New<T>(name, typeof(BoxCollider));
-		c.transform.position = at;
-		return c;
-	}
-
-	public static ToggleableScript[] Ts(params ToggleableScript[] t) { return t; }
-	public static void On(params ToggleableScript[] t) { ToggleableScript.ToggleOn(t, 0, false); }
-	public static void Off(params ToggleableScript[] t) { ToggleableScript.ToggleOff(t, 0, false); }
-	public static void On(int tag, params ToggleableScript[] t) { ToggleableScript.ToggleOn(t, tag, false); }
-	public static void Off(int tag, params ToggleableScript[] t) { ToggleableScript.ToggleOff(t, tag, false); }
-	public static void Enter(GameObject who, Component area) { Host.Trigger("OnTriggerEnter", who.GetComponent<Collider>(), area.collider); }
-	public static void Exit(GameObject who, Component area) { Host.Trigger("OnTriggerExit", who.GetComponent<Collider>(), area.collider); }
-	public static bool Shown(Component c) { return c.gameObject.active; }
-	public static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
-	public static bool Near(Vector3 a, Vector3 b, float d = 0.01f) { return (a - b).magnitude < d; }
-}
-
 public class ToggleNetworkTests
 {
 	public ToggleNetworkTests() { Host.Reset(); }
