@@ -106,12 +106,12 @@ public partial class BotArea : Script {
         }
         // Kept awake so a resting body still receives the velocities set here.
         rb.WakeUp();
-        if (!botScript.alive) {
+        if (SingletonScript<GameManager>.i.timeStopped) {
+            rb.velocity = UnityEngine.Vector3.zero;
             rb.angularVelocity = UnityEngine.Vector3.zero;
             return;
         }
-        if (SingletonScript<GameManager>.i.timeStopped) {
-            rb.velocity = UnityEngine.Vector3.zero;
+        if (!botScript.alive) {
             rb.angularVelocity = UnityEngine.Vector3.zero;
             return;
         }

@@ -21,7 +21,7 @@ public class MoveWhenActivated : MovingPlatform
 		moving = true;
 	}
 
-	void Update()
+	protected override void FixedUpdate()
 	{
 		if (moving)
 		{

@@ -131,6 +131,23 @@ public class PlatformTests
 	}
 
 	[Fact]
+	public void APlatformSentActivateMovesByItsOffsetOverItsTimeAndHoldsThere()
+	{
+		var p = New<MoveWhenActivated>("Lift");
+		p.transform.position = new Vector3(3, 0, 0);
+		p.endPosition = new Vector3(0, 5, 0);
+		p.timeToLerp = 1;
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(3, 0, 0), p.transform.position);
+		p.gameObject.SendMessage("Activate");
+		Host.Seconds(0.5f);
+		Assert.InRange(p.transform.position.y, 2.3f, 2.7f);
+		Host.Seconds(1f);
+		Assert.True(Near(new Vector3(3, 5, 0), p.transform.position));
+		Assert.Equal(Vector3.zero, p.rigidbody.velocity);
+	}
+
+	[Fact]
 	public void AWaypointPlatformLoopsThroughItsPointsOrStopsAtTheLast()
 	{
 		WaypointPlatform loop = null, once = null;

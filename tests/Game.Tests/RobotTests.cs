@@ -32,7 +32,7 @@ public class RobotTests
 	static Vector3 Flat(Vector3 v) { v.y = 0; return v.normalized; }
 
 	[Fact]
-	public void AWanderBotRoamsFacingItsWayAndStopsSteeringWhileTimeIsStopped()
+	public void AWanderBotRoamsFacingItsWayAndHoldsStillWhileTimeIsStopped()
 	{
 		WanderBotArea area = null;
 		Host.Build(() => {
@@ -49,9 +49,10 @@ public class RobotTests
 
 		StopTime();
 		Host.Frame();
-		Vector3 v = bot.velocity;
-		Host.Seconds(1.5f);
-		Assert.Equal(v, bot.velocity);
+		Vector3 at = bot.position;
+		Host.Seconds(0.5f);
+		Assert.Equal(at, bot.position);
+		Assert.Equal(Vector3.zero, bot.velocity);
 		Assert.Equal(Vector3.zero, bot.angularVelocity);
 	}
 
