@@ -57,9 +57,6 @@ public static class Scenes {
 			progress.levels[i].sceneNames = new string[] { levelNames[i] };
 		}
 		Art(go.AddComponent<LoadManager>());
-		go.AddComponent<AudioSource>();
-		go.AddComponent<AudioSource>();
-		Art(go.AddComponent<MusicManager>());
 		LevelIconFactory factory = Art(go.AddComponent<LevelIconFactory>());
 		factory.flashSpeed = 1;
 		factory.icons = new LevelIcon[levelNames.Length];
@@ -254,13 +251,18 @@ public static class Scenes {
 		main.areYouSureDelegate = Art(main.gameObject.AddComponent<AreYouShureDelegate>());
 	}
 
-	// A new scene's objects start with its PersistManager.
+	// A new scene's objects start with its PersistManager and its own MusicManager (with its two
+	// sources), which plays the scene's default song.
 	static void NewScene() {
 		built++;
 		made.Clear();
 		menu = frame = player = mainCamera = gameManager = hud = floor = orb = song = null;
 		respawn = waypoint = pit = door = switchArea = goal = null;
 		Make("PersistManager", Vector3.zero).AddComponent<PersistManager>().requiredManagerPrefabs = new GameObject[] { managers };
+		GameObject music = Make("MusicManager", Vector3.zero);
+		music.AddComponent<AudioSource>();
+		music.AddComponent<AudioSource>();
+		Art(music.AddComponent<MusicManager>());
 	}
 
 	static GameObject Make(string name, Vector3 position) {

@@ -195,6 +195,7 @@ public class EndLevelDelegate : MainMenuDelegate
 					
 					SingletonScript<LoadManager>.i.Load(SingletonScript<GameManager>.i.specialLastLevel);
 				} else {
+					SingletonScript<GameManager>.i.PauseOff();
 					SingletonScript<ProgressManager>.i.ToMenu();
 				}
 			}

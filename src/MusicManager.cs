@@ -251,8 +251,9 @@ public class MusicManager : SingletonScript<MusicManager>
 
 	public void Play (AudioClip newSong)
 	{
-		// Asking for the clip already playing does nothing, so there is no restart or fade.
-		if (current.clip != newSong) {
+		// Asking for the clip already playing does nothing, so there is no restart or fade, unless it
+		// is in its last second (where Update ends a track): then it starts again as a new song.
+		if (current.clip != newSong || current.time > (newSong.length - 1)) {
 			// switch the audio sources
 			AudioSource newCurrent = waiting;
 			waiting = current;

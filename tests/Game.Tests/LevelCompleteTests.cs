@@ -47,8 +47,9 @@ public class LevelCompleteTests
 	}
 
 	[Fact]
-	public void TheGoalPausesTheGameShowsTheResultsSavesThemAndDoneGoesToTheMap()
+	public void TheGoalPausesTheGameShowsTheResultsSavesThemAndDoneGoesToTheMapUnpaused()
 	{
+		gm.bonusTime = 40.1f;
 		Scenes.Frames(73);
 		Enter(Scenes.player, Scenes.goal.GetComponent<Collider>());
 		Scenes.Frames(1);
@@ -58,7 +59,7 @@ public class LevelCompleteTests
 		Assert.True(Host.Shows("Good Work Agent P!"));
 		Assert.True(Host.Controls.Exists(c => c.style == "stat" && c.text == "00:01"));
 		Assert.True(Host.Controls.Exists(c => c.style == "stat" && c.text == "0 / 1"));
-		Assert.True(Host.Shows("01:00:00") && Host.Shows("01:30:00"));
+		Assert.True(Host.Shows("00:40:10") && Host.Shows("01:30:00"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial_beaten"));
 		Assert.Equal(1.5f, PlayerPrefs.GetFloat("Tutorial_time"), 3);
 		Assert.Equal(0, PlayerPrefs.GetInt("Tutorial_orbs"));
@@ -68,6 +69,7 @@ public class LevelCompleteTests
 		Scenes.Frames(2);
 		Assert.Equal("Main Menu", Application.loadedLevelName);
 		Assert.True(Host.Shows("Choose a Level..."));
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

@@ -61,7 +61,7 @@ public class MusicTests
 	}
 
 	[Fact]
-	public void AChosenSongEndingPlaysTheNextAndWithNoSongsNextReturnsToTheDefault()
+	public void AChosenSongEndingPlaysTheNextOrOnRepeatItselfAndWithNoSongsNextReturnsToTheDefault()
 	{
 		PersistantData.SetJustMusicForLevel("Tutorial", true);
 		PersistantData.SetJustMusicForLevel("Perry_W1_L1", true);
@@ -71,6 +71,10 @@ public class MusicTests
 		Click("songPerry01", 2);
 		Host.Seconds(120);
 		Assert.True(Song("file:///music/ferb00").isPlaying);
+		Click("repeat", 2);
+		Host.Seconds(120);
+		Assert.Contains("    doing a repeat one.", Host.log);
+		Assert.Contains(MusicManager.i.GetComponents<AudioSource>(), a => a.isPlaying && a.clip.name == "file:///music/ferb00" && a.time < 2);
 
 		PlayerPrefs.DeleteAll();
 		MusicManager.i.UpdateTrackListing();
@@ -79,9 +83,15 @@ public class MusicTests
 	}
 
 	[Fact]
-	public void TheLevelSongPlaysAndANewSongCrossFadesAndDuckingLowersBoth()
+	public void TheLevelSongPlaysOnArrivalFromTheMapAndANewSongCrossFadesAndDuckingLowersBoth()
 	{
-		Host.LoadFirstScene("Tutorial");
+		Host.LoadFirstScene("Main Menu");
+		Host.Frames(2);
+		Assert.True(Song("menuSong").isPlaying);
+		ProgressManager.i.nextMainMenuLoadsMap = true;
+		ProgressManager.i.ToMenu();
+		Host.Frames(2);
+		Click("Tutorial");
 		Scenes.Frames(2);
 		AudioSource level = Song("defaultSong");
 		Assert.True(level.isPlaying);
@@ -120,7 +130,7 @@ public class MusicTests
 		Host.isEditor = mutedEditor;
 		Host.LoadFirstScene("Tutorial");
 		Scenes.gameManager.GetComponent<GameManager>().defaultSong = null;
-		Scenes.managers.GetComponent<MusicManager>().muteInEditor = true;
+		MusicManager.i.muteInEditor = true;
 		Scenes.Frames(2);
 		Assert.Equal(!mutedEditor, MusicManager.i.GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip.name == "preLoadedMusic" && !a.loop));
 	}

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static SetPiece;
 
 public class StoryCutSceneTests
 {
@@ -36,12 +37,10 @@ public class StoryCutSceneTests
 	}
 
 	[Fact]
-	public void AnEventPausesTheMenuSongAndTheTitleEventResumesItOnTheTitle()
+	public void AnEventPausesTheMusicAndTheTitleEventResumesItAndPlaysTheMenuSongOnTheTitle()
 	{
 		Host.LoadFirstScene("Main Menu");
 		Host.Frames(2);
-		AudioSource song = MusicManager.i.GetComponents<AudioSource>().Single(a => a.clip != null);
-		Assert.Equal("menuSong", song.clip.name);
 		Host.Click("Play");
 		Host.Frames(10);
 		GameObject intro = new GameObject("Intro", typeof(AnimationUtils));
@@ -50,15 +49,13 @@ public class StoryCutSceneTests
 		intro.SendMessage("PauseMusic", "");
 		Host.PressKey("space");
 		Host.Frames(10);
-		Assert.False(song.isPlaying);
-		float at = song.time;
-		Assert.True(at > 0.2f);
+		Assert.True(MusicManager.i.musicPaused);
 		Assert.Equal("Cut Scenes", Application.loadedLevelName);
 
 		intro.SendMessage("ToTitleScreen", "");
+		Assert.False(MusicManager.i.musicPaused);
 		Host.Frames(2);
-		Assert.True(song.isPlaying);
-		Assert.InRange(song.time, at, at + 0.05f);
+		Assert.True(Song("menuSong").isPlaying);
 		Assert.True(Host.Shows("Play"));
 	}
 
