@@ -18,15 +18,6 @@ public class MapTests
 		foreach (int i in levels) PersistantData.SetForLevel(Scenes.levelNames[i], false, 100, 90, 60, 0, 10, 0);
 	}
 
-	// The menu reloaded to open on the map, as the results screen sends it there.
-	static void OpenMap()
-	{
-		Host.Frame();
-		ProgressManager.i.nextMainMenuLoadsMap = true;
-		ProgressManager.i.ToMenu();
-		Host.Frames(2);
-	}
-
 	static string States()
 	{
 		return string.Concat(LevelIconFactory.i.icons.Select(icon => "LUPS"[(int)icon.state]));

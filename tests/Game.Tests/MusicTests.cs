@@ -88,9 +88,7 @@ public class MusicTests
 		Host.LoadFirstScene("Main Menu");
 		Host.Frames(2);
 		Assert.True(Song("menuSong").isPlaying);
-		ProgressManager.i.nextMainMenuLoadsMap = true;
-		ProgressManager.i.ToMenu();
-		Host.Frames(2);
+		OpenMap();
 		Click("Tutorial");
 		Scenes.Frames(2);
 		AudioSource level = Song("defaultSong");

@@ -21,6 +21,15 @@ static class SetPiece
 		return pc;
 	}
 
+	// The menu reloaded to open on the map, as the results screen sends it there.
+	public static void OpenMap()
+	{
+		Host.Frame();
+		ProgressManager.i.nextMainMenuLoadsMap = true;
+		ProgressManager.i.ToMenu();
+		Host.Frames(2);
+	}
+
 	// A Player singleton for scenes without the example's player.
 	public static GameObject Player(Vector3 at = default(Vector3))
 	{
