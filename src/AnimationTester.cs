@@ -6,12 +6,12 @@ public class AnimationTester : Script {
 	int i = 0;
 
 	void Start () {
-		i = 0;
+		i = -1;
 	}
 
 	/// <summary>
-	/// Space plays the next animation state in order; after the last it resets so the next press
-	/// starts at 0.
+	/// Space plays the next animation state in order, from state 0; after the last it starts again
+	/// at 0.
 	/// </summary>
 	void Update (){
 		if (Input.GetKeyDown ("space")) {
@@ -25,7 +25,9 @@ public class AnimationTester : Script {
 				}
 				j++;
 			}
+			// Past the last state: start again, and this press plays state 0.
 			i = -1;
+			if (j > 0) Update();
 		}
 	}
 

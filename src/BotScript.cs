@@ -89,7 +89,7 @@ public class BotScript : Script {
             // does damage.
             puckObject.rigidbody.velocity = 20f * Util.ProjectOntoPlane(puckObject.transform.position - base.transform.position, UnityEngine.Vector3.up).normalized;
             HockeyPuck puck = Script.GetComponentFrom<HockeyPuck>(puckObject);
-            if (puck.hitByPlayer) {
+            if (puck.hitByPlayer && _alive) {
                 DisableRobot();
             }
             // Cleared so a ricochet off one bot cannot damage another.

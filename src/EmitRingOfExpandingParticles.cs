@@ -50,6 +50,8 @@ public class EmitRingOfExpandingParticles : MonoBehaviour {
 			
 			// Destroying the object also stops this coroutine, so oneShot gives exactly one burst.
 			if(oneShot) Destroy(gameObject);
+			// A repeating ring drops each burst's emitter once its longest-lived particles are gone.
+			else Destroy(emitter, energy.max);
 			
 			yield return new WaitForSeconds(delayBetweenBursts.random);
 		}

@@ -55,7 +55,7 @@ public class EnableForceField : EnableGameObject {
 		// Alpha falls linearly, so with fadeDuration 2 it is 0.5 after one second; volume follows
 		// it.
 		c.a = Mathf.Clamp01(1- ((t-fadeTime) / fadeDuration));
-		al.volume = c.a;
+		if (al != null) al.volume = c.a;
 		this.renderer.material.color = c;
 	}
 	

@@ -157,6 +157,8 @@ public class GameManager : SingletonScript<GameManager> {
 	
 	// For when you pick up the power
 	public void GetOrbMagnet() {
+		// A new pickup replaces the effect of one still running.
+		if (extraSuckingPower) magnetPowerupEffectCurrent.SendMessage("Conclude");
 		extraSuckingPower = true;
 		magnetPowerupEffectCurrent = AddPlayerEffect(magnetPowerupEffect);
 		// Picking the power-up up again resets its timer to the full duration; it doesn't add to
@@ -174,6 +176,7 @@ public class GameManager : SingletonScript<GameManager> {
 	
 	// For when you pick up the power
 	public void GetTimeStop() {
+		if (timeStopped) timeStopPowerupEffectCurrent.SendMessage("Conclude");
 		timeStopped = true;
 		timeStopPowerupEffectCurrent = AddPlayerEffect(timeStopPowerupEffect);
 		stopTimeTimeRemaining = stopTimeTime;
@@ -192,6 +195,7 @@ public class GameManager : SingletonScript<GameManager> {
 	
 	// For when you pick up the power
 	public void GetInvinc() {
+		if (invincible) invincPowerupEffectCurrent.SendMessage("Conclude");
 		invincible = true;
 		invincPowerupEffectCurrent = AddPlayerEffect(invincPowerupEffect);
 		invincTimeRemaining = invincTime;

@@ -41,6 +41,8 @@ public class LaserBeam : ToggleableScript {
 		audioSource = gameObject.AddComponent<AudioSource>();
 		audioSource.loop = true;
 		audioSource.clip = laserLoop;
+		// OnEnable ran before Start, when the source didn't exist yet, so the loop starts here.
+		audioSource.Play ();
 	}
 	
 	public override void OnToggleOn (int tag)

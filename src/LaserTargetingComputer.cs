@@ -88,7 +88,7 @@ public class LaserTargetingComputer : ToggleableScript {
 		if(currentBlast != null){
 			float currentTime = (Time.time - startTime);
 			// With travelTime 0, the blast arrives on its first Update.
-			if( currentTime > travelTime ){
+			if( currentTime >= travelTime ){
 				if (hitSound != null){
 					hitSound.Play();
 				}

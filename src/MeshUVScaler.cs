@@ -26,6 +26,7 @@ public class MeshUVScaler : Script {
 	    mesh2.colors = mesh.colors;
 	    mesh2.triangles = mesh.triangles;
 	    mf.mesh = mesh2;
+	    Destroy(mesh);
 	
 		// The component removes itself after scaling, so UVs are scaled only once.
 		Destroy(this);

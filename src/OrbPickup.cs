@@ -42,6 +42,8 @@ public class OrbPickup : Script
 		float distance = (destination - transform.position).magnitude;
 		if(distance < distanceSeized)
 		{
+			// Off at once, so a later physics step this frame can't take the orb again before it goes.
+			enabled = false;
 			GotIt();
 			return;
 		} 

@@ -241,7 +241,8 @@ public class PlayerController : SingletonScript<PlayerController> {
 		idle3.wrapMode = WrapMode.Once;
 		
 		pushing.wrapMode = WrapMode.Loop;
-		stunned.wrapMode = WrapMode.Loop;
+		if (stunned != null)
+			stunned.wrapMode = WrapMode.Loop;
 		
 		if (gliderOpen) {
 			gliderOpen.wrapMode = WrapMode.Once;
@@ -413,7 +414,8 @@ public class PlayerController : SingletonScript<PlayerController> {
 	}
 
 	public void PlayAnim(AnimationState s) {
-		anim.CrossFade(s.name);
+		if (s != null)
+			anim.CrossFade(s.name);
 	}
 	public void PlayAnim(AnimationState s, float t) {
 		if (s != null) {

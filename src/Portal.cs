@@ -241,7 +241,7 @@ public class Portal : ToggleableScript {
 		);
 		AudioSource.PlayClipAtPoint(
 			manager.cameraWhoosh,
-			oldPos1
+			pair.t1.position
 		);
 
 		// transfer some of our velocity

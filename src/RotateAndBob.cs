@@ -12,12 +12,14 @@ public class RotateAndBob : ToggleableScript {
     }
     public override void OnToggleOn(int tag) {
         base.enabled = true;
+        lastTime = UnityEngine.Time.realtimeSinceStartup;
     }
     public override void OnToggleOff(int tag) {
         base.enabled = false;
     }
     private void Start() {
         initialPosition = !localPosition ? base.transform.position : base.transform.localPosition;
+        lastTime = UnityEngine.Time.realtimeSinceStartup;
     }
     private void Update() {
         // Non-kinematic bodies are left to physics.

@@ -32,12 +32,14 @@ public class RotatingPlayerController : Script {
         float horizontal = UnityEngine.Input.GetAxisRaw("Horizontal");
         UnityEngine.Vector3 forwardInput = UnityEngine.Mathf.Abs(vertical) * base.transform.forward;
         if (vertical != 0f) {
-            // Steps toward forward or backward by rotateSpeed degrees/s; negative input reverses
-            // travel.
-            moveDirection = UnityEngine.Vector3.RotateTowards(base.transform.forward, vertical * base.transform.forward, rotateSpeed * 0.017453292f * UnityEngine.Time.deltaTime, 1000f);
+            // Steps the travel direction toward forward or backward by rotateSpeed degrees/s;
+            // negative input reverses travel.
+            moveDirection = UnityEngine.Vector3.RotateTowards(moveDirection, vertical * base.transform.forward, rotateSpeed * 0.017453292f * UnityEngine.Time.deltaTime, 1000f);
             moveDirection = moveDirection.normalized;
             // Eases speed by the speedSmoothing fraction each step.
             currentSpeed = UnityEngine.Mathf.Lerp(currentSpeed, UnityEngine.Mathf.Min(forwardInput.magnitude, 1f) * moveSpeed, speedSmoothing);
+            currentTurnSpeed = horizontal * rotateSpeed;
+        } else if (horizontal != 0f) {
             currentTurnSpeed = horizontal * rotateSpeed;
         }
         UnityEngine.Vector3 velocity = moveDirection * currentSpeed;

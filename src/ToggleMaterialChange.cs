@@ -8,7 +8,8 @@ public class ToggleMaterialChange : ToggleableScript
 	public override void OnToggleOn(int tag)
 	{
             // The current material is saved so turning off can put it back.
-            off = renderer.material;            
+            if (off == null)
+                off = renderer.material;
             renderer.material = m;
 	}
  

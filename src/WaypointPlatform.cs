@@ -57,8 +57,8 @@ public class WaypointPlatform : MovingPlatform
         else
         {            
             // The overshoot carries into the next leg so no travel time is lost.
-            alpha = diff;
             SetLeg(waypointIndex + 1);
+            alpha = diff;
         }
     }
 
@@ -74,8 +74,8 @@ public class WaypointPlatform : MovingPlatform
         else
         {
             // diff is negative here, so this places alpha just under 1 on the previous leg.
-            alpha = 1 - diff;
             SetLeg(waypointIndex - 1);
+            alpha = 1 + diff;
         }
     }
 
@@ -100,8 +100,7 @@ public class WaypointPlatform : MovingPlatform
         // The last leg closes the loop from the final waypoint back to the starting pose.
         BPos = positions[(index + 1) % size];
         BRot = rotations[(index + 1) % size];
-        // The SetLeg call in DiffOver and DiffUnder resets this, overwriting the carried alpha set
-        // just before it.
+        // A leg starts at its beginning; DiffOver and DiffUnder then set the carried alpha.
         alpha = 0;
     }
 }

@@ -8,7 +8,7 @@ public class WheelBotScript : BotScript {
     public WheelBotScript() {
     }
     private void RotateWheel(UnityEngine.Transform wheel, UnityEngine.Vector3 forward, float flip) {
-        // flip of -1 would reverse a wheel mounted facing the other way.
+        // A flip of -1 reverses the second wheel, which is mounted facing the other way.
         float angleFactor = flip * UnityEngine.Time.deltaTime / wheelRadius;
         float radians = UnityEngine.Vector3.Dot(base.rigidbody.GetPointVelocity(wheel.position), forward) * angleFactor;
         UnityEngine.Transform wheelTransform = wheel;
@@ -20,6 +20,6 @@ public class WheelBotScript : BotScript {
     public virtual void LateUpdate() {
         UnityEngine.Vector3 forward = base.transform.forward;
         RotateWheel(wheel1, forward, 1f);
-        RotateWheel(wheel2, forward, 1f);
+        RotateWheel(wheel2, forward, -1f);
     }
 }

@@ -67,19 +67,22 @@ public class DoorTests
 	[Fact]
 	public void AForceFieldFadesOutWithItsHumThenGoesAndAHitFlashesIt()
 	{
-		EnableForceField field = null; AudioSource hum = null;
+		EnableForceField field = null, silent = null; AudioSource hum = null;
 		Host.Build(() => {
 			hum = New<AudioSource>("Field");
 			field = New<EnableForceField>("Shield", typeof(MeshRenderer), typeof(BoxCollider));
 			field.transform.parent = hum.transform;
 			field.renderer.material.color = Color.blue;
+			silent = New<EnableForceField>("Quiet Shield", typeof(MeshRenderer));
+			silent.transform.parent = new GameObject("Quiet Field").transform;
 		});
 		Host.Frame();
 
-		On(field);
+		On(field, silent);
 		Host.Seconds(1f);
 		Assert.Equal(0.5f, field.renderer.material.color.a, 2);
 		Assert.Equal(0.5f, hum.volume, 2);
+		Assert.Equal(0.5f, silent.renderer.material.color.a, 2);
 		Off(field);
 		Host.Seconds(2f);
 		Assert.True(Shown(field));

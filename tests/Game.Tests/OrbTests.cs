@@ -24,7 +24,9 @@ public class OrbTests
 		Scenes.Frames(2);
 		Assert.True(Scenes.orb.transform.position.z < seized.z);
 		Scenes.player.transform.position = new Vector3(0, 0, 2);
-		Scenes.Frames(40);
+		// At a low frame rate several physics steps run in a frame; the orb still counts once.
+		Host.step = 0.1f;
+		Scenes.Frames(8);
 		Assert.False(Scenes.orb);
 		Assert.True(Host.Shows("1 / 1"));
 		Scenes.Frames(400);

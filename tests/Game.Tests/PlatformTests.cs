@@ -150,14 +150,18 @@ public class PlatformTests
 	[Fact]
 	public void AWaypointPlatformLoopsThroughItsPointsOrStopsAtTheLast()
 	{
-		WaypointPlatform loop = null, once = null;
+		WaypointPlatform loop = null, once = null, fast = null;
 		Host.Build(() => {
 			loop = Waypoints<WaypointPlatform>(0);
 			once = Waypoints<WaypointPlatform>(100);
 			once.loop = false;
+			fast = Waypoints<WaypointPlatform>(200);
+			fast.duration = 0.03f;
 		});
 		Host.Seconds(1.5f);
 		Assert.True(Near(new Vector3(5, 0, 10), loop.transform.position, 0.3f));
+		// 75 steps of two thirds of a leg, the overshoot carried on, make 50 legs: waypoint 2.
+		Assert.True(Near(new Vector3(210, 0, 10), fast.transform.position, 0.3f));
 		Assert.True(Near(new Vector3(105, 0, 10), once.transform.position, 0.3f));
 		Host.Seconds(1f);
 		Assert.True(Near(new Vector3(5, 0, 5), loop.transform.position, 0.6f));

@@ -50,6 +50,33 @@ public class PlayerTests
 		Assert.Equal(5 * 8 * 0.02f, body.position.z - at.z, 4);
 	}
 
+	[Fact]
+	public void ARigWithoutStunOrGlideClipsStartsWithAWarningAndTakesAPadLaunch()
+	{
+		var pc = Stage(p => {
+			foreach (string clip in new[] { "stunned", "glider opening", "gliding in air" }) p.animation[clip].name = "no " + clip;
+		});
+		Assert.Contains("Warning: The stun animation is missing for this player!", Host.log);
+		pc.JumpLaunch();
+		Scenes.Frames(5);
+		Assert.Equal(State.Stunned, pc.fallingState);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void TheTankControllerReversesOnBackAndTurnsInPlace()
+	{
+		var tank = New<RotatingPlayerController>("Tank", typeof(Rigidbody));
+		tank.rigidbody.useGravity = false;
+		Host.SetAxis("Vertical", -1);
+		Host.Frames(5);
+		Assert.True(Vector3.Dot(tank.rigidbody.velocity, tank.transform.forward) < -2);
+		Host.SetAxis("Vertical", 0);
+		Host.SetAxis("Horizontal", 1);
+		Host.Frame();
+		Assert.True(tank.rigidbody.angularVelocity.y > 0);
+	}
+
 	static void Press(string button) { Host.SetButton(button, true); Scenes.Frames(1); Host.SetButton(button, false); Scenes.Frames(1); }
 
 	[Fact]

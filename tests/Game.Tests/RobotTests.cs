@@ -115,15 +115,17 @@ public class RobotTests
 				bots[i].velocity = Vector3.forward;
 				dynamic s = bots[i].gameObject.AddComponent(kinds[i]);
 				s.wheel1 = new GameObject("Wheel").transform;
-				s.wheel2 = new GameObject("Wheel").transform;
+				s.wheel2 = new GameObject("Wheel2").transform;
 				s.wheel1.parent = s.wheel2.parent = bots[i].transform;
 				if (i == 0) broom = s.broom = new GameObject("Broom").transform;
 			}
 		});
 		Host.Seconds(1f);
+		// The sweeper's second wheel faces the other way, so it turns the other way.
+		float roll = 50 * 0.04f * Mathf.Rad2Deg;
 		foreach (var b in bots)
 			foreach (Transform wheel in b.transform)
-				Assert.Equal(50 * 0.04f * Mathf.Rad2Deg, wheel.localRotation.eulerAngles.z, 1);
+				Assert.Equal(b == bots[0] && wheel == b.transform.Find("Wheel2") ? 360 - roll : roll, wheel.localRotation.eulerAngles.z, 1);
 		Assert.Equal(Quaternion.AngleAxis(40 * Mathf.Sin(Time.time * 20), Vector3.right), broom.localRotation);
 
 		StopTime();

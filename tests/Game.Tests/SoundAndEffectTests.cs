@@ -122,7 +122,7 @@ public class SoundAndEffectTests
 	[Fact]
 	public void ABurstTakesItsColoursInTurnAndARingEmitsOnceAfterItsDelay()
 	{
-		ParticleEmitter burst = null; EmitRingOfExpandingParticles ring = null;
+		ParticleEmitter burst = null; EmitRingOfExpandingParticles ring = null, repeating = null;
 		Host.Build(() => {
 			burst = New<ParticleEmitter>("Burst");
 			burst.Emit(2);
@@ -131,6 +131,8 @@ public class SoundAndEffectTests
 			ring.transform.position = Vector3.up;
 			ring.initialDelay = 0.5f;
 			ring.amount = new Rangef(12, 12);
+			repeating = New<EmitRingOfExpandingParticles>("Repeating");
+			repeating.oneShot = false;
 		});
 		Host.Frame();
 		Assert.Equal(new[] { Color.red, Color.blue, Color.red }, burst.particles.Select(p => p.color));
@@ -144,6 +146,9 @@ public class SoundAndEffectTests
 		Assert.All(made.particles, p => Assert.True(Near(Vector3.up, p.position, 0.011f)));
 		Host.Frame();
 		Assert.False(ring);
+		// A repeating ring bursts every 0.4 to 0.5 s, and each burst's emitter goes after 0.65 s.
+		Host.Seconds(5);
+		Assert.InRange(repeating.GetComponents<ParticleEmitter>().Length, 1, 2);
 	}
 
 	[Fact]
