@@ -35,8 +35,9 @@ public class CutsceneManager : SingletonScript<CutsceneManager> {
 		}
 		
 		target.gameObject.animation.Play();
-        // The clip length schedules the end, so EndCutscene can also run after a key press has
-        // already ended it.
+        // The clip length schedules the end; an end still pending from a cutscene a key press
+        // ended is dropped first, so it can't end this one early.
+        CancelInvoke("EndCutscene");
         Invoke("EndCutscene", target.gameObject.animation.clip.length);
         Debug.Log("Starting cutscene");
         

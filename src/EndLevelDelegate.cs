@@ -202,7 +202,8 @@ public class EndLevelDelegate : MainMenuDelegate
 			
 			if (GUIx.ButtonShadow(menuButton, Localize.Get("Retry"), "backButton"))
 			{
-				// Retry reloads the current scene from the start.
+				// Retry reloads the current scene from the start, unpaused like Done.
+				SingletonScript<GameManager>.i.PauseOff();
 				SingletonScript<LoadManager>.i.Load(Application.loadedLevelName);
 			}
 				

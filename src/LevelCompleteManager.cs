@@ -59,9 +59,10 @@ public class LevelCompleteManager : SingletonScript<LevelCompleteManager> {
 		
 		time = Utility.toMinuteSeconds(GameManager.i.elapsedGameTime);
 		collected = OrbManager.i.OrbString();
-		// The base is 200, plus 300 for the song and 100 per orb, plus 100 per whole second
-		// elapsed. For example, with the song, 5 orbs and 62.7s: 200+300+500+6200 = 7200.
-		int theScore = (200) + (collectableBadge ? 300 : 0) + (100 * OrbManager.i.Orbs()) + Mathf.Max(0, ((int)elapsedGameTime * 100));
+		// The base is 200, plus 300 for the song and 100 per orb, plus 100 per whole second left
+		// under the gold time. For example, with the song, 5 orbs, gold at 90 and 62.7s:
+		// 200+300+500+2700 = 3700.
+		int theScore = (200) + (collectableBadge ? 300 : 0) + (100 * OrbManager.i.Orbs()) + Mathf.Max(0, ((int)(GameManager.i.bonusTime - elapsedGameTime) * 100));
 		score = theScore.ToString();
 
 		MainMenu main = Script.GetComponentFrom<MainMenu>(this);

@@ -58,9 +58,8 @@ public class Mp3PlayerDelegate : MainMenuDelegate {
     }
 
     public void UpdateTrackListing() {
-        // Sized to every track, but only the available ones are filled. Trailing entries stay null
-        // when some tracks are unavailable, so displayed indices only match MusicManager indices
-        // if the unavailable tracks come last.
+        // Sized to the available tracks, so each row's index is MusicManager's index for that
+        // track.
         songs = new string[MusicManager.GetAvailableTracks().Length];
         int i=0;
         foreach(MusicManager.Song s in MusicManager.GetAvailableTracks()) {
@@ -134,10 +133,10 @@ public class Mp3PlayerDelegate : MainMenuDelegate {
         GUI.BeginGroup(autoToggleGroup);
         Rect autoPlateRect = new Rect(0, 0, autoToggleGroup.width, autoToggleGroup.height);
         GUIx.LabelShadow(autoPlateRect, Localize.Get("Bonus Music Player"), "autoPlate");
-        // The two toggles share autoMode. The second one writes last, so it decides the value each
-        // frame.
+        // The two toggles share autoMode; the second shows and sets its inverse, so a click on
+        // either one flips it.
         autoMode = GUIx.ToggleShadow(autoButton, autoMode, Localize.Get("OFF"), "auto");
-        autoMode = GUIx.ToggleShadow(manualButton, !autoMode, Localize.Get("ON"), "manual");
+        autoMode = !GUIx.ToggleShadow(manualButton, !autoMode, Localize.Get("ON"), "manual");
         GUI.EndGroup();
         GUI.EndGroup();
         

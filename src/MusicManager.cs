@@ -56,8 +56,14 @@ public class MusicManager : SingletonScript<MusicManager>
 				WWW www = new WWW (url);
 				AudioClip clip = www.audioClip;
 				DontDestroyOnLoad(clip);
-				while (clip.isReadyToPlay == false)
+				while (clip.isReadyToPlay == false && www.error == null)
 					yield return new WaitForSeconds(0.1f);
+				// A failed download plays nothing and leaves the song to be asked for again.
+				if (www.error != null) {
+					isLoading = false;
+					anySongIsLoading = false;
+					yield break;
+				}
 				song = clip;
 				clip.name = url;
 				isLoading = false;

@@ -47,8 +47,9 @@ public class PersistantData {
 		// same keys.
 		PlayerPrefs.SetInt(name + _beaten, 1);
 			PlayerPrefs.SetInt(name + _gotMusic, !gotMusic && !current.gotMusic ? 0 : 1);
-			// Lower time is better, so the stored time only falls.
-			PlayerPrefs.SetFloat(name + _time, Mathf.Min(time, current.time));
+			// Lower time is better, so the stored time only falls; -1 (not gotten) gives way to any
+			// real time.
+			PlayerPrefs.SetFloat(name + _time, current.time < 0 || (time >= 0 && time < current.time) ? time : current.time);
 			PlayerPrefs.SetFloat(name + _silverTime, silverTime);  // break rules and reset silver along with gold
 			PlayerPrefs.SetFloat(name + _goldTime, goldTime);  // use values from latest level because they've possibly been updated in the level design
 			PlayerPrefs.SetInt(name + _orbs, Math.Max(orbs, current.orbs));

@@ -36,7 +36,8 @@ public class PlayTV : Script
 	
 	public void OnTriggerExit(Collider c)
 	{
-		GameManager.i.SetTV(null);
+		if(PlayerController.i.gameObject == c.gameObject)
+			GameManager.i.SetTV(null);
 	}
 	
 	public void Play()

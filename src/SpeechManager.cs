@@ -161,15 +161,14 @@ public class SpeechManager : SingletonScript<SpeechManager> {
 			{
 				if(perryRandomTimedClips.Length > 0)
 				{
-					// Random.value can return 1, which would index one past the end of the array.
-					Play(perryRandomTimedClips[(int) (Random.value*perryRandomTimedClips.Length)]);
+					Play(perryRandomTimedClips[Random.Range(0, perryRandomTimedClips.Length)]);
 				}
 			}
 			else
 			{
 				if(ferbRandomTimedClips.Length > 0)
 				{
-					Play(ferbRandomTimedClips[(int) (Random.value*ferbRandomTimedClips.Length)]);
+					Play(ferbRandomTimedClips[Random.Range(0, ferbRandomTimedClips.Length)]);
 				}
 			}
 		}

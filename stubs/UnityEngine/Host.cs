@@ -33,6 +33,8 @@ namespace UnityEngine {
 		public static bool quiet;
 		public static bool isEditor;
 		public static string absoluteURL = "file:///music";
+		// Urls whose download fails (WWW.error is set and the clip never loads).
+		public static readonly HashSet<string> missingUrls = new HashSet<string>();
 		public static Vector3 mousePosition;
 
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -111,6 +113,7 @@ namespace UnityEngine {
 			Screen.fullScreen = false;
 			isEditor = false;
 			absoluteURL = "file:///music";
+			missingUrls.Clear();
 			Application.loadedLevelName = "";
 			AudioListener.pause = false;
 			AudioListener.volume = 1f;

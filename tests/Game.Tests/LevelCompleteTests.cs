@@ -84,14 +84,22 @@ public class LevelCompleteTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Host.Shows("00:00"));
 		Assert.False(Host.Shows("Good Work Agent P!"));
+
+		// With the loading window up (the editor's debug load), the paused level still goes.
+		Host.isEditor = true;
+		LoadManager.i.debug = true;
+		Finish(gm.elapsedGameTime);
+		Click("Retry");
+		Host.Seconds(3.1f);
+		Assert.Equal(built + 2, Scenes.built);
 	}
 
 	[Fact]
-	public void TheScoreIs200And300ForTheSongAnd100AnOrbAndAWholeSecond()
+	public void TheScoreIs200And300ForTheSongAnd100AnOrbAndAWholeSecondUnderTheGoldTime()
 	{
 		CollectOrbAndSong();
-		Finish(62.7f);
-		Assert.Equal(6800, PlayerPrefs.GetInt("Tutorial_score"));
+		Finish(42.7f);
+		Assert.Equal(2300, PlayerPrefs.GetInt("Tutorial_score"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial_gotMusic"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial_orbs"));
 	}

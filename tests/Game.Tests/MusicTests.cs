@@ -41,8 +41,13 @@ public class MusicTests
 		Click("play", 2);
 		Assert.True(song.isPlaying);
 
+		// A song whose download fails isn't left loading.
+		Host.missingUrls.Add("file:///music/ferb00");
 		Click("next", 2);
 		Assert.EndsWith("0", Picked());
+		Host.Seconds(1);
+		Assert.False(MusicManager.Song.anySongIsLoading);
+		Assert.DoesNotContain(Host.Controls, c => c.texture == "isLoading");
 		Click("previous", 2);
 		Assert.EndsWith("1", Picked());
 
@@ -56,6 +61,12 @@ public class MusicTests
 		Click("next", 2);
 		Assert.Contains("    doing a shuffle.", Host.log);
 		Assert.Equal(picks + 2, Host.log.Count(line => line.StartsWith("Selected song")));
+
+		Click("OFF", 5);
+		Assert.True(Mp3PlayerDelegate.autoMode);
+		Assert.True(Song("menuSong").isPlaying);
+		Click("ON", 5);
+		Assert.False(Mp3PlayerDelegate.autoMode);
 		Click("close", 2);
 		Assert.False(Host.Shows("Bonus Music Player"));
 	}

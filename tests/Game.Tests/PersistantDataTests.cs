@@ -19,6 +19,12 @@ public class PersistantDataTests
 		Assert.Equal(70f, d.goldTime);
 		Assert.Equal(12, d.totalOrbs);
 		Assert.Null(PersistantData.GetForLevel("Ferb_W1_L1"));
+
+		// -1 is a time not gotten: any real time replaces it, and it replaces none.
+		PersistantData.SetForLevel("Perry_W1_L1", false, -1f, 90f, 60f, 0, 10, 0);
+		PersistantData.SetForLevel("Perry_W1_L1", false, 70f, 90f, 60f, 0, 10, 0);
+		PersistantData.SetForLevel("Perry_W1_L1", false, -1f, 90f, 60f, 0, 10, 0);
+		Assert.Equal(70f, PersistantData.GetForLevel("Perry_W1_L1").time);
 	}
 
 	[Fact]
