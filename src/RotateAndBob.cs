@@ -12,13 +12,15 @@ public class RotateAndBob : ToggleableScript {
     }
     public override void OnToggleOn(int tag) {
         base.enabled = true;
-        lastTime = UnityEngine.Time.realtimeSinceStartup;
     }
     public override void OnToggleOff(int tag) {
         base.enabled = false;
     }
     private void Start() {
         initialPosition = !localPosition ? base.transform.position : base.transform.localPosition;
+    }
+    private void OnEnable() {
+        // Each enable, the first as well, starts the spin from now.
         lastTime = UnityEngine.Time.realtimeSinceStartup;
     }
     private void Update() {

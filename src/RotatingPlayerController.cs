@@ -38,8 +38,8 @@ public class RotatingPlayerController : Script {
             moveDirection = moveDirection.normalized;
             // Eases speed by the speedSmoothing fraction each step.
             currentSpeed = UnityEngine.Mathf.Lerp(currentSpeed, UnityEngine.Mathf.Min(forwardInput.magnitude, 1f) * moveSpeed, speedSmoothing);
-            currentTurnSpeed = horizontal * rotateSpeed;
-        } else if (horizontal != 0f) {
+        }
+        if (vertical != 0f || horizontal != 0f) {
             currentTurnSpeed = horizontal * rotateSpeed;
         }
         UnityEngine.Vector3 velocity = moveDirection * currentSpeed;
