@@ -1,30 +1,29 @@
+using UnityEngine;
+
 /// <summary>
 /// Explodes after fuseTimer seconds or on first trigger contact, knocking back the player if within
 /// blastRadius.
 /// </summary>
 public class Bomb : Script {
-    public UnityEngine.GameObject bombSparksPrefab;
+    public GameObject bombSparksPrefab;
     public float blastRadius = 10f;
     public float fuseTimer = 10f;
-    public Bomb() {
-    }
     protected void Detonate() {
         // Destroy is deferred to the end of the frame, so the transform below is still readable.
-        UnityEngine.Object.Destroy(base.gameObject);
-        UnityEngine.Transform bombTransform = base.transform;
-        Script.Instantiate<UnityEngine.GameObject>(bombSparksPrefab, bombTransform.position, UnityEngine.Quaternion.identity);
+        Destroy(gameObject);
+        Script.Instantiate<GameObject>(bombSparksPrefab, transform.position, Quaternion.identity);
         PlayerController player = SingletonScript<PlayerController>.i;
         if (!SingletonScript<GameManager>.i.invincible) {
             // Compared against the bomb centre, not the nearest collider surface.
-            if ((player.transform.position - base.transform.position).magnitude < blastRadius) {
-                player.Knockback(base.transform.position);
+            if ((player.transform.position - transform.position).magnitude < blastRadius) {
+                player.Knockback(transform.position);
             }
         }
     }
     protected void Start() {
-        base.Invoke("Detonate", fuseTimer);
+        Invoke("Detonate", fuseTimer);
     }
-    protected void OnTriggerEnter(UnityEngine.Collider c) {
+    protected void OnTriggerEnter(Collider c) {
         Detonate();
     }
 }

@@ -1,10 +1,10 @@
+using UnityEngine;
+
 /// <summary>
 /// Boss variant: always angry, and stops to face the player when close to its current waypoint.
 /// </summary>
 public class BossBotArea : SecurityBotArea {
-    public UnityEngine.GameObject iceCube;
-    public BossBotArea() {
-    }
+    public GameObject iceCube;
     public override bool isAngry() {
         return true;
     }
@@ -18,9 +18,9 @@ public class BossBotArea : SecurityBotArea {
         if (distanceSq > 15f) {
             base.PlayerNotFound();
         } else {
-            rb.velocity = UnityEngine.Vector3.zero;
+            rb.velocity = Vector3.zero;
             // Turns in place toward the player without moving.
-            rb.angularVelocity = RotateTo(UnityEngine.Quaternion.LookRotation(SingletonScript<PlayerController>.i.transform.position - rb.transform.position, UnityEngine.Vector3.up));
+            rb.angularVelocity = RotateTo(Quaternion.LookRotation(SingletonScript<PlayerController>.i.transform.position - rb.transform.position, Vector3.up));
         }
     }
 }

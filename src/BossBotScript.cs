@@ -1,9 +1,9 @@
+using UnityEngine;
+
 /// <summary>
 /// Boss ignores hits: DisableRobot does nothing, so it never loses hp or explodes.
 /// </summary>
 public class BossBotScript : WheelBotScript {
-    public BossBotScript() {
-    }
     protected override void DisableRobot() {
     }
 }

@@ -1,12 +1,14 @@
-public partial class BotArea : Script {
+using UnityEngine;
+
+public class BotArea : Script {
     public bool useGravity;
-    public UnityEngine.GameObject bot;
-    [UnityEngine.HideInInspector]
+    public GameObject bot;
+    [HideInInspector]
     public BotScript botScript;
-    protected UnityEngine.Rigidbody rb;
-    protected UnityEngine.Transform trans;
-    protected UnityEngine.Vector3 desiredDirection;
-    protected UnityEngine.Vector3 currentDirection;
+    protected Rigidbody rb;
+    protected Transform trans;
+    protected Vector3 desiredDirection;
+    protected Vector3 currentDirection;
     public float mass = 10f;
     public float _speed = 1f;
     public float _turnSpeed = 10f;
@@ -14,14 +16,12 @@ public partial class BotArea : Script {
     public float width = 5f;
     public float depth = 5f;
     public float height = 5f;
-    public BotArea() {
-    }
     // The bot's body takes this area's gravity and mass; trans is the area, whose space bounds it.
     public virtual void Start() {
         rb = bot.rigidbody;
         rb.useGravity = useGravity;
         rb.mass = mass;
-        trans = base.transform;
+        trans = transform;
         botScript = Script.GetComponentFrom<BotScript>(bot);
     }
     protected virtual float speed {
@@ -37,59 +37,59 @@ public partial class BotArea : Script {
     /// <summary>
     /// Velocity that reaches pos in exactly one physics step.
     /// </summary>
-    protected UnityEngine.Vector3 MoveTo(UnityEngine.Vector3 pos) {
-        return (pos - rb.position) / UnityEngine.Time.fixedDeltaTime;
+    protected Vector3 MoveTo(Vector3 pos) {
+        return (pos - rb.position) / Time.fixedDeltaTime;
     }
     /// <summary>
     /// Angular velocity that reaches rot in one physics step. Euler angles above 180 are wrapped
     /// negative so the turn takes the short way, e.g. 350 degrees becomes -10.
     /// </summary>
-    protected UnityEngine.Vector3 RotateTo(UnityEngine.Quaternion rot) {
-        UnityEngine.Vector3 euler = (rot * UnityEngine.Quaternion.Inverse(rb.rotation)).eulerAngles;
-        euler.x = !(euler.x > 180f) ? euler.x : euler.x - 360f;
-        euler.y = !(euler.y > 180f) ? euler.y : euler.y - 360f;
-        euler.z = !(euler.z > 180f) ? euler.z : euler.z - 360f;
-        return euler * (0.017453292f / UnityEngine.Time.fixedDeltaTime);
+    protected Vector3 RotateTo(Quaternion rot) {
+        Vector3 euler = (rot * Quaternion.Inverse(rb.rotation)).eulerAngles;
+        euler.x = euler.x > 180f ? euler.x - 360f : euler.x;
+        euler.y = euler.y > 180f ? euler.y - 360f : euler.y;
+        euler.z = euler.z > 180f ? euler.z - 360f : euler.z;
+        return euler * (Mathf.Deg2Rad / Time.fixedDeltaTime);
     }
     /// <summary>
     /// Keeps the tangent's component perpendicular to axis and takes the component along axis from
     /// normal; used to keep the current vertical velocity so gravity still acts.
     /// </summary>
-    protected static UnityEngine.Vector3 Mix(UnityEngine.Vector3 axis, UnityEngine.Vector3 tangent, UnityEngine.Vector3 normal) {
-        return tangent + UnityEngine.Vector3.Dot(axis, normal) * axis - UnityEngine.Vector3.Dot(axis, tangent) * axis;
+    protected static Vector3 Mix(Vector3 axis, Vector3 tangent, Vector3 normal) {
+        return tangent + Vector3.Dot(axis, normal) * axis - Vector3.Dot(axis, tangent) * axis;
     }
-    protected static UnityEngine.Vector3 Reflect(UnityEngine.Vector3 v, UnityEngine.Vector3 axis) {
-        return v - 2f * UnityEngine.Vector3.Dot(v, axis) * axis;
+    protected static Vector3 Reflect(Vector3 v, Vector3 axis) {
+        return v - 2f * Vector3.Dot(v, axis) * axis;
     }
-    protected bool IsInArea(UnityEngine.Vector3 point) {
-        UnityEngine.Vector3 local = base.transform.InverseTransformPoint(point);
+    protected bool IsInArea(Vector3 point) {
+        Vector3 local = transform.InverseTransformPoint(point);
         return local.x > 0f && local.y > 0f && local.z > 0f && local.x < width && local.y < height && local.z < depth;
     }
     /// <summary>
     /// pos is in area-local space; leaving the box flips the matching desired component to point
     /// back inward rather than stopping the bot.
     /// </summary>
-    protected virtual void ClampMovement(UnityEngine.Vector3 pos) {
+    protected virtual void ClampMovement(Vector3 pos) {
         if (pos.x < 0f) {
-            desiredDirection.x = UnityEngine.Mathf.Abs(desiredDirection.x);
+            desiredDirection.x = Mathf.Abs(desiredDirection.x);
         } else if (pos.x > width) {
-            desiredDirection.x = -UnityEngine.Mathf.Abs(desiredDirection.x);
+            desiredDirection.x = -Mathf.Abs(desiredDirection.x);
         }
         if (pos.y < 0f) {
-            desiredDirection.y = UnityEngine.Mathf.Abs(desiredDirection.y);
+            desiredDirection.y = Mathf.Abs(desiredDirection.y);
         } else if (pos.y > height) {
-            desiredDirection.y = -UnityEngine.Mathf.Abs(desiredDirection.y);
+            desiredDirection.y = -Mathf.Abs(desiredDirection.y);
         }
         if (pos.z < 0f) {
-            desiredDirection.z = UnityEngine.Mathf.Abs(desiredDirection.z);
+            desiredDirection.z = Mathf.Abs(desiredDirection.z);
         } else if (pos.z > depth) {
-            desiredDirection.z = -UnityEngine.Mathf.Abs(desiredDirection.z);
+            desiredDirection.z = -Mathf.Abs(desiredDirection.z);
         }
     }
-    protected UnityEngine.Vector3 RobotPos() {
-        UnityEngine.Vector3 local = trans.InverseTransformPoint(rb.position);
+    protected Vector3 RobotPos() {
+        Vector3 local = trans.InverseTransformPoint(rb.position);
         // One step ahead at current speed, then checked against the box bounds.
-        local += currentDirection * speed * UnityEngine.Time.fixedDeltaTime;
+        local += currentDirection * speed * Time.fixedDeltaTime;
         ClampMovement(local);
         return trans.TransformPoint(local);
     }
@@ -97,7 +97,7 @@ public partial class BotArea : Script {
         rb.velocity = MoveTo(RobotPos());
     }
     public virtual void UpdateRotation() {
-        rb.angularVelocity = RotateTo(UnityEngine.Quaternion.LookRotation(rb.velocity, UnityEngine.Vector3.up));
+        rb.angularVelocity = RotateTo(Quaternion.LookRotation(rb.velocity, Vector3.up));
     }
     public virtual void FixedUpdate() {
         // A null bot halts all steering; DisableBossRobot uses this.
@@ -107,24 +107,24 @@ public partial class BotArea : Script {
         // Kept awake so a resting body still receives the velocities set here.
         rb.WakeUp();
         if (SingletonScript<GameManager>.i.timeStopped) {
-            rb.velocity = UnityEngine.Vector3.zero;
-            rb.angularVelocity = UnityEngine.Vector3.zero;
+            rb.velocity = Vector3.zero;
+            rb.angularVelocity = Vector3.zero;
             return;
         }
         if (!botScript.alive) {
-            rb.angularVelocity = UnityEngine.Vector3.zero;
+            rb.angularVelocity = Vector3.zero;
             return;
         }
         // Direction turns at a bounded rate instead of snapping to the desired one.
-        currentDirection = Util.ConstantSlerp(currentDirection, desiredDirection, turnSpeed * UnityEngine.Time.fixedDeltaTime);
+        currentDirection = Util.ConstantSlerp(currentDirection, desiredDirection, turnSpeed * Time.fixedDeltaTime);
         UpdateVelocity();
         UpdateRotation();
     }
     public void OnDrawGizmosSelected() {
-        UnityEngine.Gizmos.matrix = base.transform.localToWorldMatrix;
-        UnityEngine.Gizmos.color = UnityEngine.Color.yellow;
-        UnityEngine.Vector3 size = new UnityEngine.Vector3(width, height, depth);
+        Gizmos.matrix = transform.localToWorldMatrix;
+        Gizmos.color = Color.yellow;
+        Vector3 size = new Vector3(width, height, depth);
         // Cube centre is half the size because the area starts at its local origin.
-        UnityEngine.Gizmos.DrawWireCube(size / 2f, size);
+        Gizmos.DrawWireCube(size / 2f, size);
     }
 }

@@ -1,18 +1,18 @@
+using UnityEngine;
+
 /// <summary>
 /// Health and hit handling for a bot: stuns on damage, explodes at zero hp.
 /// </summary>
 public class BotScript : Script {
     public bool hasBeenDamaged;
-    public UnityEngine.GameObject hitEffect;
-    public UnityEngine.AudioClip hitSound;
+    public GameObject hitEffect;
+    public AudioClip hitSound;
     public AudioCrumb knockBackSound;
     public float knockUpAmount;
     public float knockBackAmount;
     public float disableTime = 2f;
     public int hp = 3;
     private bool _alive = true;
-    public BotScript() {
-    }
     /// <summary>
     /// Reads as dead while time is stopped, which also blocks player knockback during that time.
     /// </summary>
@@ -28,55 +28,46 @@ public class BotScript : Script {
     }
     protected virtual void DisableRobot() {
         // Horizontal push away from the player plus a fixed upward kick.
-        UnityEngine.Vector3 knockBack = knockBackAmount * Util.ProjectOntoPlane(base.transform.position - SingletonScript<PlayerController>.i.transform.position, UnityEngine.Vector3.up).normalized;
-        base.rigidbody.velocity = knockBack + knockUpAmount * UnityEngine.Vector3.up;
+        Vector3 knockBack = knockBackAmount * Util.ProjectOntoPlane(transform.position - SingletonScript<PlayerController>.i.transform.position, Vector3.up).normalized;
+        rigidbody.velocity = knockBack + knockUpAmount * Vector3.up;
         _alive = false;
         hp--;
-        UnityEngine.GameObject effect;
         if (hp > 0) {
             hasBeenDamaged = true;
             if (hitEffect) {
-                effect = Script.Instantiate<UnityEngine.GameObject>(hitEffect, base.transform.position, UnityEngine.Quaternion.identity);
-                effect.transform.parent = base.transform;
+                GameObject effect = Script.Instantiate<GameObject>(hitEffect, transform.position, Quaternion.identity);
+                effect.transform.parent = transform;
             }
             if (hitSound) {
-                UnityEngine.AudioSource.PlayClipAtPoint(hitSound, base.transform.position);
+                AudioSource.PlayClipAtPoint(hitSound, transform.position);
             }
             // Recovers after disableTime; while stunned, further hits do nothing because alive is
             // false.
-            base.Invoke("EnableRobot", disableTime);
+            Invoke("EnableRobot", disableTime);
         } else {
-            base.GetComponent<OrbExplosion>().Explode();
-            UnityEngine.Object.Destroy(base.gameObject);
+            GetComponent<OrbExplosion>().Explode();
+            Destroy(gameObject);
         }
     }
     protected void EnableRobot() {
         _alive = true;
     }
-    public void OnCollisionEnter(UnityEngine.Collision collision) {
-        UnityEngine.Collider other = collision.collider;
+    public void OnCollisionEnter(Collision collision) {
+        Collider other = collision.collider;
         if (other.tag == "Player" && alive) {
             float maxDownDot = 0f;
-            UnityEngine.ContactPoint contact;
-            UnityEngine.ContactPoint[] contacts = collision.contacts;
-            {
-                int index;
-                int count = contacts.Length;
-                index = 0;
-                for (; index < count; index++) {
-                    contact = contacts[index];
-                    // 1 when the contact normal points straight down, meaning the player landed on
-                    // top.
-                    float downDot = -UnityEngine.Vector3.Dot(contact.normal, UnityEngine.Vector3.up);
-                    maxDownDot = UnityEngine.Mathf.Max(maxDownDot, downDot);
-                    UnityEngine.Debug.DrawRay(contact.point, contact.normal, UnityEngine.Color.green);
-                }
+            foreach (ContactPoint contact in collision.contacts) {
+                // 1 when the contact normal points straight down, meaning the player landed on
+                // top.
+                float downDot = -Vector3.Dot(contact.normal, Vector3.up);
+                maxDownDot = Mathf.Max(maxDownDot, downDot);
+                Debug.DrawRay(contact.point, contact.normal, Color.green);
             }
             if (!SingletonScript<GameManager>.i.invincible) {
                 // 0.7 is about 45 degrees from vertical; steeper contacts count as a stomp.
                 if (maxDownDot < 0.7f) {
                     knockBackSound.Play();
-                    other.gameObject.SendMessage("Knockback", base.transform.position);
+                    other.gameObject.SendMessage("Knockback", transform.position);
                 } else {
                     // A stomp destroys the bot outright whatever its remaining hp.
                     hp = 0;
@@ -84,10 +75,10 @@ public class BotScript : Script {
                 }
             }
         } else if (other.tag == "HockeyPuck") {
-            UnityEngine.GameObject puckObject = other.gameObject;
+            GameObject puckObject = other.gameObject;
             // The puck is always bounced away horizontally at speed 20; only a player-hit puck
             // does damage.
-            puckObject.rigidbody.velocity = 20f * Util.ProjectOntoPlane(puckObject.transform.position - base.transform.position, UnityEngine.Vector3.up).normalized;
+            puckObject.rigidbody.velocity = 20f * Util.ProjectOntoPlane(puckObject.transform.position - transform.position, Vector3.up).normalized;
             HockeyPuck puck = Script.GetComponentFrom<HockeyPuck>(puckObject);
             if (puck.hitByPlayer && _alive) {
                 DisableRobot();

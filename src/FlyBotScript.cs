@@ -1,4 +1,4 @@
+using UnityEngine;
+
 public class FlyBotScript : BotScript {
-    public FlyBotScript() {
-    }
 }

@@ -63,7 +63,7 @@ public class PersistantData {
 		PersistantData current = GetForLevel(name);  // attempting to get this level data
 		// The music flag is only ever raised: with earlier data it keeps a stored 1 even when
 		// gotMusic is false.
-		PlayerPrefs.SetInt(name + _gotMusic, !(current == null ? gotMusic : (gotMusic || current.gotMusic)) ? 0 : 1);
+		PlayerPrefs.SetInt(name + _gotMusic, (current == null ? gotMusic : (gotMusic || current.gotMusic)) ? 1 : 0);
 	}
 	
 	// check just if we have this music

@@ -1,45 +1,45 @@
+using UnityEngine;
+
 /// <summary>
 /// Spins and bobs an object on real time, so it keeps moving when game time is scaled or paused.
 /// </summary>
 public class RotateAndBob : ToggleableScript {
     public bool localPosition;
-    private UnityEngine.Vector3 initialPosition;
+    private Vector3 initialPosition;
     private float lastTime;
-    public UnityEngine.Vector3 rotation = UnityEngine.Vector3.up;
-    public UnityEngine.Vector3 bobVector = UnityEngine.Vector3.up;
+    public Vector3 rotation = Vector3.up;
+    public Vector3 bobVector = Vector3.up;
     public float bobFrequency = 0.5f;
-    public RotateAndBob() {
-    }
     public override void OnToggleOn(int tag) {
-        base.enabled = true;
+        enabled = true;
     }
     public override void OnToggleOff(int tag) {
-        base.enabled = false;
+        enabled = false;
     }
     private void Start() {
-        initialPosition = !localPosition ? base.transform.position : base.transform.localPosition;
+        initialPosition = localPosition ? transform.localPosition : transform.position;
     }
     private void OnEnable() {
         // Each enable, the first as well, starts the spin from now.
-        lastTime = UnityEngine.Time.realtimeSinceStartup;
+        lastTime = Time.realtimeSinceStartup;
     }
     private void Update() {
         // Non-kinematic bodies are left to physics.
-        if (base.rigidbody != null && !base.rigidbody.isKinematic) {
+        if (rigidbody != null && !rigidbody.isKinematic) {
             return;
         }
-        float time = UnityEngine.Time.realtimeSinceStartup;
-        if (rotation != UnityEngine.Vector3.zero) {
+        float time = Time.realtimeSinceStartup;
+        if (rotation != Vector3.zero) {
             // Rotation is degrees per second scaled by real elapsed time.
-            base.transform.Rotate(rotation * (time - lastTime));
+            transform.Rotate(rotation * (time - lastTime));
         }
         // Sin takes radians, so one cycle lasts 2π × bobFrequency seconds; offset by half
         // bobVector.
-        UnityEngine.Vector3 position = initialPosition + UnityEngine.Mathf.Sin(time / bobFrequency) * bobVector + bobVector * 0.5f;
+        Vector3 position = initialPosition + Mathf.Sin(time / bobFrequency) * bobVector + bobVector * 0.5f;
         if (localPosition) {
-            base.transform.localPosition = position;
+            transform.localPosition = position;
         } else {
-            base.transform.position = position;
+            transform.position = position;
         }
         lastTime = time;
     }

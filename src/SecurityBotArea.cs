@@ -1,42 +1,42 @@
+using UnityEngine;
+
 /// <summary>
 /// Ground bot that patrols waypoints in order and charges the player when seen inside its area.
 /// </summary>
 public class SecurityBotArea : BotArea {
-    public UnityEngine.Transform[] waypoints;
-    public UnityEngine.GameObject lightSpinner;
-    public UnityEngine.Color lightAngryColor;
-    public UnityEngine.Color lightReallyAngryColor;
+    public Transform[] waypoints;
+    public GameObject lightSpinner;
+    public Color lightAngryColor;
+    public Color lightReallyAngryColor;
     protected int waypoint;
     protected bool playerSighted;
-    private UnityEngine.AudioSource audioSource;
+    private AudioSource audioSource;
     public float sightCone = 90f;
     public float dashAcceleration = 2f;
-    public SecurityBotArea() {
-    }
     protected override float speed {
         get {
-            return base.speed * (!playerSighted ? 1f : dashAcceleration);
+            return base.speed * (playerSighted ? dashAcceleration : 1f);
         }
     }
     protected override float turnSpeed {
         get {
-            return base.turnSpeed * (!playerSighted ? 1f : dashAcceleration);
+            return base.turnSpeed * (playerSighted ? dashAcceleration : 1f);
         }
     }
     public override void Start() {
-        audioSource = base.GetComponent<UnityEngine.AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         base.Start();
     }
     public override void UpdateVelocity() {
         // Keeps rigidbody vertical velocity so gravity is not overridden.
-        rb.velocity = BotArea.Mix(UnityEngine.Vector3.up, MoveTo(RobotPos()), rb.velocity);
+        rb.velocity = BotArea.Mix(Vector3.up, MoveTo(RobotPos()), rb.velocity);
     }
     public override void UpdateRotation() {
-        UnityEngine.Vector3 flatVelocity = rb.velocity;
+        Vector3 flatVelocity = rb.velocity;
         // Flattened so the bot yaws only; LookRotation of a zero vector logs a warning and returns
         // identity.
         flatVelocity.y = 0f;
-        rb.angularVelocity = RotateTo(UnityEngine.Quaternion.LookRotation(flatVelocity, UnityEngine.Vector3.up));
+        rb.angularVelocity = RotateTo(Quaternion.LookRotation(flatVelocity, Vector3.up));
     }
     public override void FixedUpdate() {
         // Reset every step; sighting must be re-earned each physics step.
@@ -44,11 +44,11 @@ public class SecurityBotArea : BotArea {
         if (bot == null) {
             return;
         }
-        UnityEngine.Vector3 playerPos = SingletonScript<Player>.i.transform.position;
+        Vector3 playerPos = SingletonScript<Player>.i.transform.position;
         if (IsInArea(playerPos)) {
-            UnityEngine.Vector3 toPlayer = (playerPos - bot.transform.position).normalized;
+            Vector3 toPlayer = (playerPos - bot.transform.position).normalized;
             // An angry bot sees the player anywhere in the area, ignoring the cone.
-            if (isAngry() || UnityEngine.Vector3.Dot(bot.transform.forward, toPlayer) > UnityEngine.Mathf.Cos(sightCone / 2f * 0.017453292f)) {
+            if (isAngry() || Vector3.Dot(bot.transform.forward, toPlayer) > Mathf.Cos(sightCone / 2f * Mathf.Deg2Rad)) {
                 desiredDirection = toPlayer;
                 playerSighted = true;
             }
@@ -66,7 +66,7 @@ public class SecurityBotArea : BotArea {
             waypoint = (waypoint + 1) % waypoints.Length;
         }
         desiredDirection = waypoints[waypoint].position - rb.position;
-        UnityEngine.Debug.DrawLine(rb.position, waypoints[waypoint].position, UnityEngine.Color.red);
+        Debug.DrawLine(rb.position, waypoints[waypoint].position, Color.red);
         desiredDirection.y = 0f;
         desiredDirection.Normalize();
         base.FixedUpdate();
@@ -82,7 +82,7 @@ public class SecurityBotArea : BotArea {
         }
         if (audioSource != null) {
             // Siren audio plays only while the light is shown.
-            audioSource.volume = !bot || !lightSpinner || !lightSpinner.active ? 0f : 1f;
+            audioSource.volume = bot && lightSpinner && lightSpinner.active ? 1f : 0f;
         }
     }
     public virtual bool isAngry() {
@@ -92,19 +92,17 @@ public class SecurityBotArea : BotArea {
         if (bot == null) {
             return;
         }
-        UnityEngine.Gizmos.matrix = bot.transform.localToWorldMatrix;
-        UnityEngine.Gizmos.color = UnityEngine.Color.yellow;
-        float halfAngle = sightCone / 2f * 0.017453292f;
-        float sin = UnityEngine.Mathf.Sin(halfAngle);
-        float cos = UnityEngine.Mathf.Cos(halfAngle);
-        UnityEngine.Vector3 rightOrigin = UnityEngine.Vector3.zero;
-        UnityEngine.Vector3 rightEdge = new UnityEngine.Vector3(sin, 0f, cos);
-        UnityEngine.Gizmos.DrawRay(rightOrigin, rightEdge);
-        UnityEngine.Vector3 leftOrigin = UnityEngine.Vector3.zero;
-        UnityEngine.Vector3 leftEdge = new UnityEngine.Vector3(-sin, 0f, cos);
-        UnityEngine.Gizmos.DrawRay(leftOrigin, leftEdge);
+        Gizmos.matrix = bot.transform.localToWorldMatrix;
+        Gizmos.color = Color.yellow;
+        float halfAngle = sightCone / 2f * Mathf.Deg2Rad;
+        float sin = Mathf.Sin(halfAngle);
+        float cos = Mathf.Cos(halfAngle);
+        Vector3 rightEdge = new Vector3(sin, 0f, cos);
+        Gizmos.DrawRay(Vector3.zero, rightEdge);
+        Vector3 leftEdge = new Vector3(-sin, 0f, cos);
+        Gizmos.DrawRay(Vector3.zero, leftEdge);
         if (playerSighted) {
-            UnityEngine.Gizmos.DrawIcon(bot.transform.position, "flagIcon.psd");
+            Gizmos.DrawIcon(bot.transform.position, "flagIcon.psd");
         }
     }
 }

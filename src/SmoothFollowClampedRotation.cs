@@ -1,14 +1,16 @@
+using UnityEngine;
+
 /// <summary>
 /// Follows target from behind, damping yaw and height, optionally pulled in front of walls and
 /// clamped to a sphere about the world origin.
 /// </summary>
-[UnityEngine.RequireComponent(typeof(UnityEngine.Camera))]
-[UnityEngine.AddComponentMenu("Camera-Control/Smooth Follow Clamped Rotation")]
+[RequireComponent(typeof(Camera))]
+[AddComponentMenu("Camera-Control/Smooth Follow Clamped Rotation")]
 public class SmoothFollowClampedRotation : Script {
-    public UnityEngine.Transform target;
-    private UnityEngine.Vector3 virtualPosition;
-    private UnityEngine.Quaternion virtualRotation;
-    public UnityEngine.LayerMask layerMask;
+    public Transform target;
+    private Vector3 virtualPosition;
+    private Quaternion virtualRotation;
+    public LayerMask layerMask;
     public bool putCameraBehindWalls;
     public bool maintainHeightAgainstWalls;
     public float distance = 10f;
@@ -17,34 +19,26 @@ public class SmoothFollowClampedRotation : Script {
     public float rotationDamping = 0.1f;
     public bool clamp = true;
     public float cameraClampRadius = 20f;
-    public SmoothFollowClampedRotation() {
-    }
     private void Start() {
-        virtualPosition = base.transform.position;
-        virtualRotation = base.transform.rotation;
+        virtualPosition = transform.position;
+        virtualRotation = transform.rotation;
     }
     private void FixedUpdate() {
         if (!target) {
             return;
         }
-        float wantedRotationAngle, wantedHeight, currentRotationAngle, currentHeight;
-        UnityEngine.Vector3 position;
-        UnityEngine.RaycastHit hit;
-        bool blocked;
-        UnityEngine.Vector3 targetEuler = target.eulerAngles;
-        wantedRotationAngle = targetEuler.y;
-        UnityEngine.Vector3 targetPosition = target.position;
-        wantedHeight = targetPosition.y + height;
+        float wantedRotationAngle = target.eulerAngles.y;
+        float wantedHeight = target.position.y + height;
         // Damping is a per-step fraction, so higher values respond faster.
-        currentRotationAngle = UnityEngine.Mathf.LerpAngle(virtualRotation.eulerAngles.y, wantedRotationAngle, rotationDamping);
-        currentHeight = UnityEngine.Mathf.Lerp(virtualPosition.y, wantedHeight, heightDamping);
-        position = target.position - UnityEngine.Quaternion.Euler(0f, currentRotationAngle, 0f) * UnityEngine.Vector3.forward * distance;
+        float currentRotationAngle = Mathf.LerpAngle(virtualRotation.eulerAngles.y, wantedRotationAngle, rotationDamping);
+        float currentHeight = Mathf.Lerp(virtualPosition.y, wantedHeight, heightDamping);
+        Vector3 position = target.position - Quaternion.Euler(0f, currentRotationAngle, 0f) * Vector3.forward * distance;
         position.y = currentHeight;
         if (!putCameraBehindWalls) {
-            UnityEngine.Debug.DrawLine(position, target.position, UnityEngine.Color.green);
+            Debug.DrawLine(position, target.position, Color.green);
             // Casts from the target to the camera; a hit moves the camera to the blocking point.
-            blocked = UnityEngine.Physics.Raycast(target.position, position - target.position, out hit, distance, layerMask);
-            if (blocked) {
+            RaycastHit hit;
+            if (Physics.Raycast(target.position, position - target.position, out hit, distance, layerMask)) {
                 position = hit.point;
                 if (maintainHeightAgainstWalls) {
                     // Keeps the damped height instead of the hit point's.
@@ -54,13 +48,13 @@ public class SmoothFollowClampedRotation : Script {
         }
         virtualPosition = position;
         // Damping continues from the unclamped position so clamping does not feed back.
-        virtualRotation = UnityEngine.Quaternion.LookRotation(target.position - virtualPosition);
-        base.transform.position = !clamp ? virtualPosition : Clamp(virtualPosition, cameraClampRadius);
+        virtualRotation = Quaternion.LookRotation(target.position - virtualPosition);
+        transform.position = clamp ? Clamp(virtualPosition, cameraClampRadius) : virtualPosition;
         // Camera faces target's forward, not the target itself.
-        base.transform.rotation = UnityEngine.Quaternion.LookRotation(target.forward);
+        transform.rotation = Quaternion.LookRotation(target.forward);
     }
-    private UnityEngine.Vector3 Clamp(UnityEngine.Vector3 v, float clamp) {
+    private Vector3 Clamp(Vector3 v, float clamp) {
         // Beyond clamp, pulled onto the sphere of that radius.
-        return !(v.sqrMagnitude > clamp * clamp) ? v : v.normalized * clamp;
+        return v.sqrMagnitude > clamp * clamp ? v.normalized * clamp : v;
     }
 }

@@ -1,19 +1,17 @@
+using UnityEngine;
+
 public class SweeperBotScript : WheelBotScript {
-    public UnityEngine.Transform broom;
+    public Transform broom;
     public float sweepAmount = 40f;
     public float sweepSpeed = 20f;
-    public SweeperBotScript() {
-    }
     /// <summary>
     /// Broom swings ±sweepAmount degrees about local X and freezes while stunned.
     /// </summary>
     public override void LateUpdate() {
         base.LateUpdate();
         if (alive) {
-            UnityEngine.Transform broomTransform = broom;
-            float angle = sweepAmount * UnityEngine.Mathf.Sin(UnityEngine.Time.time * sweepSpeed);
-            UnityEngine.Vector3 axis = new UnityEngine.Vector3(1f, 0f, 0f);
-            broomTransform.localRotation = UnityEngine.Quaternion.AngleAxis(angle, axis);
+            float angle = sweepAmount * Mathf.Sin(Time.time * sweepSpeed);
+            broom.localRotation = Quaternion.AngleAxis(angle, Vector3.right);
         }
     }
 }
