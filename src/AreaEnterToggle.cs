@@ -8,10 +8,9 @@ public class AreaEnterToggle : Script {
 
 	public bool state = false;
 	public void OnTriggerEnter(Collider c) {
-		var temp = true;
 		if(Player.IsPlayer(c.gameObject)) {
 			// Each player entry flips state, so odd entries switch on and even entries switch off.
-			state ^= temp;
+			state = !state;
 			if(state) {
 				ToggleableScript.ToggleOn(toggleables, toggleTag, toggleInvert);
 			} else {

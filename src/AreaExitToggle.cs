@@ -8,11 +8,10 @@ public class AreaExitToggle : Script {
 
 	public bool state = false;
 	public void OnTriggerExit(Collider c) {
-		var temp = true;
 		if(Player.IsPlayer(c.gameObject)) {
 			// Each player exit flips state, so the first exit switches on and the next switches
 			// off.
-			state ^= temp;
+			state = !state;
 			if(state) {
 				ToggleableScript.ToggleOn(toggleables, toggleTag, toggleInvert);
 			} else {

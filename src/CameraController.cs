@@ -82,7 +82,7 @@ public class CameraController : SingletonScript<CameraController>
 		float length = dir.magnitude;
 		
 		RaycastHit hit;
-		Physics.Raycast(start, dir, out hit, Mathf.Infinity, (int)layerMask);
+		Physics.Raycast(start, dir, out hit, Mathf.Infinity, layerMask);
 		
 		//when raycast returns null, we simply need to return the end point.
 		if(hit.collider)
@@ -211,7 +211,7 @@ public class CameraController : SingletonScript<CameraController>
 		{
 			transform.rotation = Quaternion.Lerp(transform.rotation,
 			                                     portalRotation
-			                                     *neuRotation * Quaternion.AngleAxis(alpha_x,new Vector3(1,0,0))
+			                                     *neuRotation * Quaternion.AngleAxis(alpha_x,Vector3.right)
 			                                     ,1);
 			transform.position = Vector3.Lerp(transform.position,neuPosition,1);
 			//this is because the camera imediately tries to return to its proper position
@@ -221,7 +221,7 @@ public class CameraController : SingletonScript<CameraController>
 		{
 			transform.rotation = Quaternion.Lerp(transform.rotation,
 			                                     portalRotation
-			                                     *neuRotation * Quaternion.AngleAxis(alpha_x,new Vector3(1,0,0))
+			                                     *neuRotation * Quaternion.AngleAxis(alpha_x,Vector3.right)
 			                                     ,.5f);
 			transform.position = Vector3.Lerp(transform.position,neuPosition,.5f);
 			//slow motion for smooth motion

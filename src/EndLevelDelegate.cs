@@ -145,8 +145,8 @@ public class EndLevelDelegate : MainMenuDelegate
 				Rect time_text = new Rect(goalText.x + 2 * (goalText.width + goalTextSpacing), goalText.y, goalText.width, goalText.height);
 				GUIx.LabelShadow(time_text, silverTime, "silverGoal");
 				
-				Rect time_test_two = new Rect(goalText.x + 2 * (goalText.width + goalTextSpacing), goalText.y + goalText.height, goalText.width, goalText.height);
-				GUIx.LabelShadow(time_test_two, goldTime, "goldGoal");
+				Rect time_text_two = new Rect(goalText.x + 2 * (goalText.width + goalTextSpacing), goalText.y + goalText.height, goalText.width, goalText.height);
+				GUIx.LabelShadow(time_text_two, goldTime, "goldGoal");
 				
 				
 				GUIx.LabelShadow(badgeRect, SingletonScript<PlayerController>.i.isPerry() ? Localize.Get("Badges Collected") : Localize.Get("Gears Collected"), "statTitle");

@@ -10,11 +10,10 @@ public class IceBlockAreaTrigger : Script
 
     public void OnTriggerEnter(Collider c)
     {
-        var temp = true;
         // Only colliders tagged IceBlock flip state, and each such entry alternates on and off.
         if (c.gameObject.tag == "IceBlock")
         {
-            state ^= temp;
+            state = !state;
             if (state)
             {
                 ToggleableScript.ToggleOn(toggleables, toggleTag, toggleInvert);

@@ -876,11 +876,11 @@ public class PlayerController : SingletonScript<PlayerController> {
             PlayAnim(turning2, 0, 0.38f);
             
             if (hitEffect && fallingState != FallingState.Grounded) {
-                GameObject thy = Instantiate(hitEffect, weaponPoint.position, Quaternion.identity) as GameObject;
-                thy.transform.parent = transform;
-                thy.transform.rotation = Quaternion.Euler(90,0,0);
+                GameObject effect = Instantiate(hitEffect, weaponPoint.position, Quaternion.identity) as GameObject;
+                effect.transform.parent = transform;
+                effect.transform.rotation = Quaternion.Euler(90,0,0);
                 // The effect lasts for one play of the tail whip at its current speed.
-                Destroy(thy, tailWhip.length / tailWhip.speed);
+                Destroy(effect, tailWhip.length / tailWhip.speed);
             }
             
             fallingState = FallingState.Attacking;
@@ -890,10 +890,10 @@ public class PlayerController : SingletonScript<PlayerController> {
             }
 
             if (trailer) {
-                GameObject thy = Instantiate(trailer, weaponPoint.position, Quaternion.identity) as GameObject;
-                thy.transform.parent = transform;
-                thy.GetComponentFrom<TrailArc>().Invoke("DoneEmitting", tailWhip.length / tailWhip.speed);
-				Destroy(thy, tailWhip.length / tailWhip.speed + 2f);
+                GameObject trail = Instantiate(trailer, weaponPoint.position, Quaternion.identity) as GameObject;
+                trail.transform.parent = transform;
+                trail.GetComponentFrom<TrailArc>().Invoke("DoneEmitting", tailWhip.length / tailWhip.speed);
+				Destroy(trail, tailWhip.length / tailWhip.speed + 2f);
             }
         }
 	}

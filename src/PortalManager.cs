@@ -59,7 +59,7 @@ public class PortalManager : SingletonScript<PortalManager> {
 		return mat;
 	}
 
-	static Vector3 uniformScale = new Vector3(1,1,1);
+	static Vector3 uniformScale = Vector3.one;
 
 	// tell the manager the player teleported
 	public void PlayerTeleported(){
@@ -112,10 +112,10 @@ public class PortalManager : SingletonScript<PortalManager> {
 		mat = mat * Matrix4x4x.Translate(zero*-1);
 		Shader.SetGlobalMatrix("PortalBumpRotationMatrix1", mat);
 
-		Vector3 zero2 = new Vector3(-1,1,1);
+		Vector3 mirroredScale = new Vector3(-1,1,1);
 		mat = Matrix4x4.TRS(
 			zero, Quaternion.Euler(0, 0, bumpRot2),
-			zero2*Mathf.Sin((Time.time-2.3f)*0.5f)
+			mirroredScale*Mathf.Sin((Time.time-2.3f)*0.5f)
 		);
 		mat = mat * Matrix4x4x.Translate(zero*-1);
 		Shader.SetGlobalMatrix("PortalBumpRotationMatrix2", mat);
