@@ -100,8 +100,7 @@ public class GameManager : SingletonScript<GameManager> {
 	public AudioCrumb deathSoundFerb;
 	public float suckBonus {
 		get {
-			float toAdd = !extraSuckingPower ? 0f : extraSuckDistance;
-			return toAdd;
+			return extraSuckingPower ? extraSuckDistance : 0f;
 		}
 	}
 

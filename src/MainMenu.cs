@@ -104,7 +104,7 @@ public class MainMenu : SingletonScript<MainMenu>
 		Rect rect = new Rect(0, 0, Screen.width, Screen.height);
 		
 		
-		if(!(currentDelegate == null))
+		if(currentDelegate != null)
 		{
 			var rect1 = new Rect(0, 0, rect.width, rect.height / 2);
 			var rect2 = new Rect(0, rect.height / 2, rect.width, rect.height / 2);
